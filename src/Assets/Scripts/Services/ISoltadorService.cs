@@ -1,0 +1,10 @@
+namespace Assets.Scripts.Services
+{
+    /// <summary>
+    /// Hook called when a service becomes ready.
+    /// </summary>
+    public interface ISoltadorService
+    {
+        void OnServiceReady();
+    }
+}

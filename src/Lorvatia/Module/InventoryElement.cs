@@ -1,0 +1,265 @@
+using UnityEngine;
+using System.Collections.Generic;
+using UnityEngine.UI;
+
+namespace Lorvatia.Module {
+	/// <summary>
+	/// One inventory card: a non-interactive background copy of the piece, plus a draggable
+	/// instance sitting on top of the card.
+	/// </summary>
+	public class InventoryElement : MonoBehaviour {
+		[SerializeField]
+		protected GameObject backgroundContainer;
+		protected GameObject elementContainer;
+
+		[SerializeField]
+		protected GameObject cardBackgroundBulding, cardBackgroundDeco;
+
+		protected GameObject constructElementGameObject;
+		protected ConstructElement constructElement;
+		protected ConstructElement backgroundConstructElement;
+
+		private GoTween tween;
+
+		[SerializeField]
+		protected List<SpriteRenderer> textBackgrounds = new List<SpriteRenderer>();
+
+		[SerializeField]
+		protected List<Text> amountTexts = new List<Text>();
+
+		[SerializeField]
+		protected List<SpriteRenderer> inventoryElementBackgrounds = new List<SpriteRenderer>();
+
+		protected float scalingFactor = 0.8f;
+
+		private float tweenPositionDuration = 0.25f;
+		private float tweenScaleDuration = 0.25f;
+
+		protected Vector3 bEOriginPosition = Vector3.zero;
+		protected Vector3 bEOriginScale = Vector3.zero;
+
+		public Vector3 BaseUIPosition { get; set; }
+
+		#region METHODS
+		public ConstructElement GetConstructElement() {
+			return constructElement;
+		}
+
+		public void SetElementContainer(GameObject gObject) {
+			elementContainer = gObject;
+		}
+
+		public void SetSpriteMaterial(Material material) {
+			foreach (SpriteRenderer backgroundGameObject in inventoryElementBackgrounds) {
+				backgroundGameObject.material = material;
+			}
+
+			foreach (SpriteRenderer backgroundGameObject in textBackgrounds) {
+				backgroundGameObject.material = material;
+			}	
+		}
+
+		public void CorrectXPosition(float xCorrection) {
+			Vector3 position = BaseUIPosition;
+			position.x += xCorrection;
+			this.gameObject.transform.position = position;
+		}
+
+		public void HideConstructElement() {
+			if(constructElement && !constructElement.IsPlacedOnGrid()) {
+				constructElementGameObject.SetActive(false);
+			}
+		}
+
+		public void ShowConstructElement() {
+			if(constructElement && !constructElement.IsPlacedOnGrid()) {
+				constructElementGameObject.SetActive(true);
+			}
+		}
+
+		public void UpdatePositionOfConstructElement() {
+			if(constructElement && !constructElement.IsPlacedOnGrid()) {
+				// -0.5 places the draggable piece in front of the background copy at -9.1.
+				UpdateElementPositionAndScale(constructElement, -0.5f);
+				bEOriginPosition = constructElement.GetUIPosition();
+				bEOriginScale = constructElement.GetUIScale();
+			}
+		}
+
+		public void TakeConstructElementBack(ConstructElement cElement, bool doTween) {
+			bool destroyAfterwards = true;
+
+			// Only the card's own current instance is reparented and kept; any other returned
+			// piece is destroyed once it reaches the card.
+			if(constructElement != null && cElement.GetInstanceID() == constructElement.GetInstanceID()) {
+				destroyAfterwards = false;
+			}
+
+			if(!destroyAfterwards) {
+				constructElementGameObject = cElement.gameObject;
+				constructElementGameObject.transform.SetParent(elementContainer.transform);
+				constructElement = cElement;
+			}
+
+			if(doTween) {
+				GoTweenConfig tweenConfig = new GoTweenConfig();
+				tweenConfig.position(bEOriginPosition, false);
+				if(destroyAfterwards) {
+					tweenConfig.onComplete(t => {
+						Go.killAllTweensWithTarget(cElement.gameObject.transform);
+						GameObject.Destroy(cElement.gameObject);					
+					});
+				} else {
+					tweenConfig.onComplete(t => {
+						// The card material is restored only after the tween ends, so the piece
+						// keeps the drag material while it moves.
+						cElement.GetSpriteRenderer().material = inventoryElementBackgrounds[0].material;
+						tween = null;
+					});
+				}
+
+				// Kept so CancelPositioningTween can stop the move if a new drag starts mid-tween.
+				tween = new GoTween(cElement.gameObject.transform, tweenPositionDuration, tweenConfig);
+				Go.addTween(tween);
+
+				// Update scaling
+				GoTweenConfig tweenConfig2 = new GoTweenConfig();
+				tweenConfig2.scale(bEOriginScale, false);
+				Go.to(cElement.gameObject.transform, tweenScaleDuration, tweenConfig2);
+			} else {
+				if(!destroyAfterwards) {
+					cElement.SetUIPosition(bEOriginPosition);
+					cElement.SetUIScale(bEOriginScale);
+				} else if(destroyAfterwards) {
+					GameObject.Destroy(cElement.gameObject);
+				}
+			}
+		}
+
+		public void CancelPositioningTween() {
+			if(tween != null) {
+				tween.pause();
+				tween.destroy();
+			}
+		}
+
+		public void SetElementPrefab(GameObject prefab, int amount) {
+			// The card is rebuilt from scratch each time.
+			GameManager.DestroyAllChildren(backgroundContainer);
+
+			GameObject backgroundGameObject = GameObject.Instantiate(prefab);
+			backgroundGameObject.transform.SetParent(backgroundContainer.transform);
+			backgroundConstructElement = backgroundGameObject.GetComponent<ConstructElement>();
+			backgroundConstructElement.GetSpriteRenderer().material = inventoryElementBackgrounds[0].material;
+			backgroundConstructElement.DisableAllBoxColliders();
+			UpdateElementPositionAndScale(backgroundConstructElement, -9.1f);
+
+			// A piece already placed on the grid is left alone; only the unplaced card instance is
+			// replaced.
+			if(constructElementGameObject != null && !constructElement.IsPlacedOnGrid()) {
+				Go.killAllTweensWithTarget(constructElementGameObject);
+				GameObject.Destroy(constructElementGameObject);
+			}
+
+			constructElementGameObject = GameObject.Instantiate(prefab);
+			constructElementGameObject.transform.SetParent(elementContainer.transform);
+			constructElement = constructElementGameObject.GetComponent<ConstructElement>();
+			constructElement.GetSpriteRenderer().material = inventoryElementBackgrounds[0].material;
+			constructElement.DisableAllBoxColliders();
+
+			UpdateElementPositionAndScale(constructElement, -0.5f);
+			// Origin position and scale are captured for later TakeConstructElementBack tweens.
+			bEOriginPosition = constructElement.GetUIPosition();
+			bEOriginScale = constructElement.GetUIScale();
+
+			// With zero or less stock the instance is still built to measure the origin, then
+			// removed, so the card shows only its background.
+			if(amount <= 0) {
+				GameObject.Destroy(constructElementGameObject);
+				constructElementGameObject = null;
+				constructElement = null;
+			}
+			
+			if(backgroundConstructElement != null && backgroundConstructElement.GetElementType() == Configuration.ConstructElementType.Building) {
+				cardBackgroundBulding.SetActive(true);
+				cardBackgroundDeco.SetActive(false);
+			} else {
+				cardBackgroundBulding.SetActive(false);
+				cardBackgroundDeco.SetActive(true);
+			}
+
+			foreach (Text amountText in amountTexts) {
+				amountText.text = amount.ToString();
+			}
+		}
+
+		public Vector2 GetSize() {
+			Vector2 spriteSize = GetWidthAndHeightOfSprite(inventoryElementBackgrounds[0]);
+			return spriteSize;
+		}
+		#endregion
+
+		#region HELPER METHODS
+		protected void UpdateElementPositionAndScale(ConstructElement tempElement, float zValue) {
+			if(tempElement == null) {
+				Debug.LogError("Building element not found. Could not update element position and scale.");
+				return;
+			}
+
+			//Fallback if element is placed on grid
+			tempElement.gameObject.transform.position = Vector3.zero;
+
+			Vector2 barSize = GetWidthAndHeightOfSprite(inventoryElementBackgrounds[0]);
+			Vector2 elementSize = GetWidthAndHeightOfSprite(tempElement.GetSpriteRenderer());
+
+			Vector3 buidlingElementScale = tempElement.GetCurrentScale();
+
+			// Fits the piece to 80% of the card on its tighter axis. Example: card 2x2, sprite 1x4
+			// gives height 0.4 and width 1.6, so 0.4 is used.
+			float scaleFactorHeight = (barSize.y * 0.8f) / elementSize.y;
+			float scaleFactorWidth = (barSize.x * 0.8f) / elementSize.x;
+
+			if(scaleFactorHeight > scaleFactorWidth) {
+				buidlingElementScale.x *= scaleFactorWidth;
+				buidlingElementScale.y *= scaleFactorWidth;
+			} else {
+				buidlingElementScale.x *= scaleFactorHeight;
+				buidlingElementScale.y *= scaleFactorHeight;
+			}
+
+			SpriteRenderer constructSprite = tempElement.GetSpriteRenderer();
+
+			if(constructSprite != null) {
+				float customScale = Lorvatia.InventoryCustomSpriteScale.GetScalingForSprite(constructSprite.sprite);
+				if(customScale != 1.0f) {
+					// make it look exactly like bigger (weird mapping that works /:)
+					customScale /= 1.12f;
+				}
+
+				buidlingElementScale *= customScale;
+			}
+
+			tempElement.SetUIScale(buidlingElementScale);
+
+			// Measured again after scaling, because the centering below needs the new size.
+			elementSize = GetWidthAndHeightOfSprite(tempElement.GetSpriteRenderer());
+
+			Vector3 newPosition = this.gameObject.transform.position;
+			// Moves the piece so its sprite bounds are centered on the card, whatever the pivot.
+			newPosition.x -= (elementSize.x / 2.0f) - (tempElement.GetSpriteRenderer().bounds.min.x * -1);
+			newPosition.y -= (elementSize.y / 2.0f) - (tempElement.GetSpriteRenderer().bounds.min.y * -1);
+			newPosition.z = zValue;
+			
+			tempElement.SetUIPosition(newPosition);
+		}
+
+		protected Vector2 GetWidthAndHeightOfSprite(SpriteRenderer sprite) {
+			// Sizes come from world bounds, so scale and rotation are already included.
+			return new Vector2() {
+				x = sprite.bounds.extents.x * 2.0f,
+				y = sprite.bounds.extents.y * 2.0f
+			};
+		}
+		#endregion
+	}
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+using UnityGameBase.Core.XUI;
+
+namespace Lorvatia.UserInterface
+{
+	/// <summary>
+	/// Screen for choosing difficulty; show and hide are passed on unchanged.
+	/// </summary>
+	public class DifficultySelectionScreen : BaseScreen
+	{
+		public override void Show(System.Action onDone = null)
+		{
+			base.Show(onDone);
+		}
+
+		public override void Hide(System.Action onDone = null)
+		{
+			base.Hide(onDone);
+		}
+	}
+}

@@ -1,0 +1,7 @@
+ namespace Lorvatia.UserInterface
+{
+public enum MainMenuState {
+	City,
+	Landscape
+}
+}
