@@ -41,6 +41,11 @@ namespace UnityEngine
         /// <summary>Forgets every object and resets time, so a host can start a new game.</summary>
         public static void Reset()
         {
+            foreach (GameObject go in objects)
+            {
+                go.destroyed = true;
+                foreach (Component c in go.components) c.destroyed = true;
+            }
             objects.Clear(); toDestroy.Clear(); deferred.Clear(); scheduled.Clear(); deferDepth = 0;
             ActiveSceneName = "";
             frameCount = 0;
