@@ -38,10 +38,10 @@ namespace Lorvatia
         public override bool PlayAudio(bool ignoreExistingCallbacks = false, AudioController.OnAudioFinishedPlaying callback = null)
         {
             // Throws if no configuration is set. Returns false when the assigned file is
-            // AudioFile.None, so callers can fall back.
+            // AudioFile.INVALID, so callers can fall back.
             AudioFile assignedAudio = Configuration.GetAssignedAudioFile();
 
-            if (assignedAudio != AudioFile.None)
+            if (assignedAudio != AudioFile.INVALID)
             {
                 GameManager.audioController.Play(assignedAudio, AudioCategory.Voice, callback, ignoreExistingCallbacks);
                 return true;

@@ -1,3 +1,4 @@
+using Lorvatia.Audio;
 using UnityEngine;
 
 namespace Lorvatia
@@ -5,6 +6,14 @@ namespace Lorvatia
     public class InteractableObject : MonoBehaviour
     {
         protected SpriteRenderer SRenderer;
+
+        /// <summary>
+        /// Plays the object's own audio; returns false when it has none.
+        /// </summary>
+        public virtual bool PlayAudio(bool ignoreExistingCallbacks = false, AudioController.OnAudioFinishedPlaying callback = null)
+        {
+            return false;
+        }
 
         public Sprite Sprite
         {

@@ -10,7 +10,7 @@ namespace Lorvatia.Audio
     /// Resolves an AudioFile name to one clip from its inspector mapping and plays it with the
     /// mapping's volume; also speaks clock times.
     /// </summary>
-    public class App1AudioController : AudioController, IApp1AudioController
+    public class App1AudioController : AudioController, IApp1AudioController, ITimeValuesAudioController
     {
         [SerializeField] private List<AudioFileMapping> audioFiles;
         [SerializeField] private AudioTimeValue audioTimeValues = new AudioTimeValue();
@@ -74,7 +74,7 @@ namespace Lorvatia.Audio
 
         private AudioClip GetRandomAudioClipForAudioFile(AudioFile file)
         {
-            if (file == AudioFile.None)
+            if (file == AudioFile.INVALID)
                 return null;
 
             // The dictionary is built lazily on first use; if no mapping qualifies it stays empty
@@ -173,7 +173,7 @@ namespace Lorvatia.Audio
                 }
                 else
                 {
-                    if(mapping.audioFile != AudioFile.None && mapping.audioClips.Count > 0) 
+                    if(mapping.audioFile != AudioFile.INVALID && mapping.audioClips.Count > 0) 
                     {
                         audioFilesDictionary.Add(mapping.audioFile, mapping);
                         index++;

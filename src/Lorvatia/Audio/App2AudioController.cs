@@ -75,7 +75,7 @@ public class App2AudioController : AudioController, IApp2AudioController
 
     private AudioClip GetRandomAudioClipForAudioFile(App2AudioFile file)
     {
-        if (file == App2AudioFile.None)
+        if (file == App2AudioFile.INVALID)
             return null;
 
         // Built lazily on first use; an empty result is rebuilt on every call.
@@ -168,7 +168,7 @@ public class App2AudioController : AudioController, IApp2AudioController
             }
             else
             {
-                if (mapping.audioFile != App2AudioFile.None && mapping.audioClips.Count > 0)
+                if (mapping.audioFile != App2AudioFile.INVALID && mapping.audioClips.Count > 0)
                 {
                     audioFilesDictionary.Add(mapping.audioFile, mapping);
                     index++;

@@ -277,7 +277,7 @@ namespace Lorvatia.Audio
 
 		private AudioSource GetAudioSourceForCategory(AudioCategory category)
 		{
-			if (category == AudioCategory.None)
+			if (category == AudioCategory.INVALID)
 				return null;
 
 			foreach (var audioSourceMapping in audioSources)

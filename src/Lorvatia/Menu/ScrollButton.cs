@@ -68,7 +68,7 @@ namespace Lorvatia.Menu
 
         public void Scroll()
         {
-            if (scrollButtonMode == ScrollButtonMode.Invalid)
+            if (scrollButtonMode == ScrollButtonMode.INVALID)
             {
                 Debug.LogError("Scroll button: No valid mode configured!");
                 return;

@@ -28,7 +28,7 @@ namespace Lorvatia.Module
 
         public void OnPointerClick(PointerEventData eventData)
         {
-            // A unit or mode outside these pairs, such as ClockUnit.None, makes a click do
+            // A unit or mode outside these pairs, such as ClockUnit.INVALID, makes a click do
             // nothing.
             if (buttonMode == DigitalClockButtonMode.Increase && clockUnit == ClockUnit.Minute)
             {

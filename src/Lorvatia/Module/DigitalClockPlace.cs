@@ -111,7 +111,7 @@ namespace Lorvatia.Module
 
         protected void OnTimeChanged(int hour, int minutes)
         {
-            if (this.clockUnit == ClockUnit.None)
+            if (this.clockUnit == ClockUnit.INVALID)
             {
                 Debug.LogError("Clock unit was not defined!");
                 return;

@@ -161,7 +161,7 @@ namespace Lorvatia.Module
         protected override void PlayIntroOnModuleStarted()
         {
             bool wasPlayedBefore = _moduleService.WasCurrentTopicModulePlayedBefore();
-            App2AudioFile audioForCurrentCondition = wasPlayedBefore == false ? App2AudioFile.Module2_Intro_FirstTime : App2AudioFile.Module2_Intro_Again;
+            App2AudioFile audioForCurrentCondition = wasPlayedBefore == false ? App2AudioFile.Module2_FirstTime : App2AudioFile.Module2_Return;
 
             _audioService.Get<IApp2AudioController>().Play(audioForCurrentCondition, AudioCategory.Voice, PlayCurrentlyRequestedVocabularyName);
         }
@@ -204,7 +204,7 @@ namespace Lorvatia.Module
 
             VocabularyCard card = GetCardById(_currentlyRequestedVocabulary);
             bool isThee = card != null && card.ArticlePronunciation == VocabularyArticlePronunciation.Thee;
-            App2AudioFile audioForCurrentCondition = isThee ? App2AudioFile.Module2_Task_WithThee : App2AudioFile.Module2_Task_WithA;
+            App2AudioFile audioForCurrentCondition = isThee ? App2AudioFile.Module2_Task_FindThee : App2AudioFile.Module2_Task_FindThe;
 
             _audioService.Get<IApp2AudioController>().Play(audioForCurrentCondition, AudioCategory.Voice, PlayCurrentlyRequestedVocabularyName, true);
         }

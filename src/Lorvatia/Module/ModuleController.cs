@@ -207,7 +207,7 @@ namespace Lorvatia.Module
         {
             // A stored state means the module is only paused to be restored, so cancel and exit
             // are tracked only when no state remains; this applies only to the math app.
-            if (!GameManager.moduleStates.ContainsKey(ModuleConfigId) && GameManager.AppId == GameManager.App.App1Math)
+            if (!GameManager.moduleStates.ContainsKey(ModuleConfigId) && GameManager.AppId == GameManager.App.App1Clock)
             {
                 // Leaving before the result screen counts as a cancel before the exit event.
                 if (!FinishedModule)
@@ -325,7 +325,7 @@ namespace Lorvatia.Module
 
             Difficulty = newDifficulty;
             //Send tracking for Module/Topic start with difficulty
-            if (GameManager.AppId == GameManager.App.App1Math)
+            if (GameManager.AppId == GameManager.App.App1Clock)
             {
                 GameManager.TrackingController.TrackModuleStart(ModuleConfigId, Difficulty);
             }

@@ -242,8 +242,8 @@ namespace Lorvatia.Module
         {
             base.OnShowTutorial();
 
-            App2AudioFile audioFileId = Difficulty == Difficulty.Easy ? App2AudioFile.Module3_TutorialStep1 :
-                Difficulty == Difficulty.Medium ? App2AudioFile.Module3_TutorialStep2 : App2AudioFile.Module3_TutorialStep3;
+            App2AudioFile audioFileId = Difficulty == Difficulty.Easy ? App2AudioFile.Module3_Tutorial_Difficulty1 :
+                Difficulty == Difficulty.Medium ? App2AudioFile.Module3_Tutorial_Difficulty2 : App2AudioFile.Module3_Tutorial_Difficulty3;
             
             _audioService.Get<IApp2AudioController>().Play(audioFileId, AudioCategory.Voice);
         }

@@ -360,10 +360,9 @@ namespace Lorvatia.UserInterface
             parentalControlPasswordOverlay.SetActive(true);
             parentalControlPasswordController.Activate();
 
-            var audioService = ServiceLocator.Instance.Resolve<IAudioService>().Get<IApp2AudioController>();
             // Clears the voice list kept for scene changes, so voice lines queued before the gate
             // opened are not played.
-            audioService.ClearVoiceListOnSceneChange();
+            GameManager.audioController.ClearVoiceListOnSceneChange(null);
 
             showParentalControlPasswordOverlay = true;
         }

@@ -1,0 +1,3 @@
+namespace Lorvatia.Analytics
+{
+}

@@ -1,0 +1,3 @@
+namespace Lorvatia.App2English.Utils
+{
+}

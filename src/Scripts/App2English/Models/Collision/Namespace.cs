@@ -1,0 +1,3 @@
+namespace Scripts.App2English.Models.Collision
+{
+}
