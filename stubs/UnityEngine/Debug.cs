@@ -15,7 +15,7 @@ namespace UnityEngine
 
         static void Write(LogType type, object message)
         {
-            string text = message == null ? "Null" : message.ToString();
+            string text = message == null ? "Null" : message.ToString().Replace("\r", "").Replace("\n", " ");
             string line = type == LogType.Log ? text : type.ToString().ToLowerInvariant() + ": " + text;
             if (writeToConsole) Console.WriteLine(line);
             Application.RaiseLog(text, type);

@@ -1,0 +1,105 @@
+// The screens under the ScreenManager, hidden until shown, each with its controller and the children
+// its serialized fields name; buttons are wired to the controllers' public methods.
+using Lorvatia;
+using Lorvatia.Configuration;
+using Lorvatia.Module;
+using Lorvatia.UserInterface;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityGameBase.Core.XUI;
+using static Player.Kit;
+
+namespace Player.Scenes
+{
+    public static class Screens
+    {
+        public static void Build(GameObject manager, GameManager.App app)
+        {
+            Splash(manager);
+            MainMenu(manager);
+            HeaderBar(manager);
+            FullVersionOverlay(manager);
+            LegalInformation(manager);
+            foreach (var (name, type) in new[]
+            {
+                ("ParentalControlScreen", typeof(ParentalControlScreen)), ("ScreenDifficultySelection", typeof(DifficultySelectionScreen)),
+                ("ResultScreen", typeof(ResultScreen)), ("RatingScreen", typeof(RatingScreen)), ("ShopScreen", typeof(ShopScreen)),
+                ("ScreenConstructionModule", typeof(ConstructionModuleScreen)), ("ScreenIngameModule", typeof(IngameModuleScreen)),
+                ("DisableIngameInputScreen", typeof(DisableIngameInputScreen)), ("Module3TutorialScreen", typeof(Module3TutorialScreen)),
+            })
+                Obj(name, manager, false).Add(type);
+        }
+
+        static GameObject Screen<T>(string name, GameObject manager) where T : BaseScreen
+        {
+            GameObject screen = Obj(name, manager, false);
+            screen.Add<T>();
+            return screen;
+        }
+
+        static void Splash(GameObject manager)
+        {
+            GameObject screen = Screen<SplashScreen>("SplashScreen", manager);
+            screen.Add<SplashScreenController>();
+            GameObject art = Obj("SplashAnimation", screen);
+            art.Add<SplashScreenAnimationController>("soltadorAnimator", Obj("SplashSoltador", art).Add<Animator>(),
+                "catAnimator", Obj("SplashCat", art).Add<Animator>());
+        }
+
+        static void MainMenu(GameObject manager)
+        {
+            GameObject screen = Screen<MainMenuScreen>("MainMenu", manager);
+            Obj("MainMenuScreenController", screen).Add<MainMenuScreenController>("animator", screen.Add<Animator>());
+        }
+
+        static void HeaderBar(GameObject manager)
+        {
+            GameObject screen = Screen<HeaderBarScreen>("HeaderBarScreen", manager);
+            GameObject bar = Obj("HeaderBarScreenController", screen);
+            var controller = bar.Add<HeaderBarScreenController>("animator", screen.Add<Animator>());
+            GameObject thalers = Obj("ThalerContainer", bar);
+            foreach (AchievementThaler thaler in new[] { AchievementThaler.Mouse, AchievementThaler.Owl, AchievementThaler.Hare, AchievementThaler.Bee })
+            {
+                GameObject display = Obj(thaler + "Thaler", thalers);
+                display.Add<ThalerDisplay>("thalerType", thaler, "thalerSprite", Sprite(thaler + "Thaler"),
+                    "imageObject", Obj("Image", display).Add<UnityEngine.UI.Image>(), "textObject", Label<Text>("Amount", display));
+            }
+            Set(controller, "thalerContainer", thalers);
+            Set(controller, "backButton", Button("BackButton", bar, controller.GoToBack));
+            Set(controller, "tutorialButton", Button("TutorialButton", bar, controller.ShowTutorial));
+            Set(controller, "taskButton", Button("TaskButton", bar, controller.ShowTask));
+            Set(controller, "shopButton", Button("ShopButton", bar, controller.GoToShop));
+            Set(controller, "constructButton", Button("ConstructButton", bar, controller.GoToConstruct));
+            Set(controller, "vocabularyBookButton", Button("VocabularyBookButton", bar, controller.GoToVocabularyBook));
+            Set(controller, "parentalControlButton", Button("HeaderParentalControlButton", bar));
+            Set(controller, "fullVersionButton", Button("HeaderFullVersionButton", bar, () => ScreenManager.Instance.GetScreen<FullVersionOverlay>("FullVersionOverlay").Show()));
+        }
+
+        static void FullVersionOverlay(GameObject manager)
+        {
+            GameObject screen = Screen<FullVersionOverlay>("FullVersionOverlay", manager);
+            var controller = screen.Add<FullVersionOverlayController>();
+            var link = screen.Add<FullVersionLink>();
+            Button("PlayStoreButton", screen, link.GoToFullVersionPlayStore, controller.HideScreen);
+            Button("AmazonAppShopButton", screen, link.GoToFullVersionAmazonAppShop, controller.HideScreen);
+            Button("CloseButton", screen, controller.HideScreen);
+        }
+
+        static void LegalInformation(GameObject manager)
+        {
+            GameObject screen = Screen<LegalInformationScreen>("LegalInformationScreen", manager);
+            GameObject scroll = Obj("ScrollView", screen);
+            var scrollRect = scroll.Add<ScrollRect>();
+            scrollRect.verticalScrollbar = Obj("Scrollbar", scroll).Add<Scrollbar>();
+            var controller = screen.Add<LegalInformationScreenController>("scrollRect", scrollRect);
+            Label<Text>("LegalText", scroll, "Impressum und Datenschutz");
+            var openUrl = screen.Add<OpenUrl>();
+            Button("EmailLink", scroll, () => openUrl.OpenEmailUrl("info@app-support.example"));
+            Button("WebLink", scroll, () => openUrl.OpenWebUrl("https://www.example.com/datenschutz"));
+            var platformLink = Obj("PlatformLink", scroll).Add<OpenSystemSpecificLink>("androidUrl", "https://play.google.com/store/apps/developer?id=EXAMPLE",
+                "iosUrl", "https://apps.apple.com/developer/id0000000000");
+            platformLink.gameObject.Add<UnityEngine.UI.Image>();
+            platformLink.gameObject.Add<UnityEngine.UI.Button>().onClick.AddListener(platformLink.OpenSpecificUrl);
+        }
+    }
+}
