@@ -109,6 +109,7 @@ namespace Player
             output.WriteLine("screens " + string.Join(" ", ScreenManager.Instance.GetScreens().Where(s => s.Value.gameObject.activeInHierarchy).Select(s => s.Key)));
             foreach (Transform root in UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null))
                 Print(root, 0);
+            output.WriteLine("end look");
         }
 
         void Print(Transform t, int depth)
