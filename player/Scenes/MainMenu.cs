@@ -51,7 +51,7 @@ namespace Player.Scenes
                 entry.Add(Type.GetType("Assets.Scripts.Screens.ModuleUpdater, LearningApps"), "ModuleIndex", i);
                 Label<Text>("Label", entry);
             }
-            Button("ParentalControlButton", entries, menu.GoToParentalControlArea);
+            Set(menu, "parentalControlButton", Button("ParentalControlButton", entries, menu.GoToParentalControlArea));
             Button("LegalInformationButton", entries, menu.ShowLegalInformation);
         }
 

@@ -8,6 +8,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityGameBase.Core.XUI;
 using static Player.Kit;
+using Image = UnityEngine.UI.Image;
 
 namespace Player.Scenes
 {
@@ -17,12 +18,13 @@ namespace Player.Scenes
         {
             Splash(manager);
             MainMenu(manager);
+            ParentalControl(manager, app);
             HeaderBar(manager);
             FullVersionOverlay(manager);
             LegalInformation(manager);
             foreach (var (name, type) in new[]
             {
-                ("ParentalControlScreen", typeof(ParentalControlScreen)), ("ScreenDifficultySelection", typeof(DifficultySelectionScreen)),
+                ("ScreenDifficultySelection", typeof(DifficultySelectionScreen)),
                 ("ResultScreen", typeof(ResultScreen)), ("RatingScreen", typeof(RatingScreen)), ("ShopScreen", typeof(ShopScreen)),
                 ("ScreenConstructionModule", typeof(ConstructionModuleScreen)), ("ScreenIngameModule", typeof(IngameModuleScreen)),
                 ("DisableIngameInputScreen", typeof(DisableIngameInputScreen)), ("Module3TutorialScreen", typeof(Module3TutorialScreen)),
@@ -46,10 +48,73 @@ namespace Player.Scenes
                 "catAnimator", Obj("SplashCat", art).Add<Animator>());
         }
 
+        /// <summary>The menu screen with the parental gate: a question, the answer field, OK and Back.</summary>
         static void MainMenu(GameObject manager)
         {
             GameObject screen = Screen<MainMenuScreen>("MainMenu", manager);
-            Obj("MainMenuScreenController", screen).Add<MainMenuScreenController>("animator", screen.Add<Animator>());
+            var menu = Obj("MainMenuScreenController", screen).Add<MainMenuScreenController>("animator", screen.Add<Animator>());
+            GameObject gate = Obj("ParentalControlPasswordOverlay", screen);
+            var password = gate.Add<ParentalControlPasswordController>("parentalControlPasswordConfig",
+                Resources.Load<ParentalControlPasswordConfiguration>("ParentalControlPasswordConfiguration"),
+                "question", Label<LocalizedTextComponent>("Question", gate).gameObject);
+            GameObject answer = Obj("Answer", gate);
+            answer.Add<UnityGameBase.Core.XUI.InputField>();
+            Set(password, "answerInput", answer);
+            Set(password, "validateButton", Button("ValidateButton", gate, password.ValidateInput, menu.GoToParentalControlArea));
+            Set(password, "backButton", Button("GateBackButton", gate, menu.DeActivateParentalControlPasswordOverlay));
+            Set(menu, "parentalControlPasswordController", password);
+            Set(menu, "parentalControlPasswordOverlay", gate);
+        }
+
+        /// <summary>The parents' area: a tab per topic of the app and a content panel for each.</summary>
+        static void ParentalControl(GameObject manager, GameManager.App app)
+        {
+            GameObject screen = Screen<ParentalControlScreen>("ParentalControlScreen", manager);
+            GameObject tabs = Obj("Tabs", screen);
+            foreach (TabId tab in new[] { TabId.Information, TabId.Timelimit, TabId.Clocks, TabId.Apps })
+            {
+                GameObject button = Obj(tab + "Tab", tabs);
+                var element = button.Add<TabNavigationElement>("tabId", tab, "tabBackgroundImage", button.Add<Image>(),
+                    "showOnStart", tab == TabId.Information, "trackingEventPart", Lorvatia.Tracking.TrackingEventPart.ParentalControl,
+                    "tabActiveColor", new Color(1f, 0.8f, 0.2f, 1f));
+                button.Add<UnityEngine.UI.Button>().onClick.AddListener(element.ShowTab);
+            }
+
+            Content("Information", screen).Add<Text>().text = "Informationen für Eltern";
+
+            GameObject limit = Content("Timelimit", screen);
+            var slider = new GameObject("TimeLimitSlider", typeof(RectTransform)).Add<UnityGameBase.Core.XUI.Slider>("maxValue", 120f, "wholeNumbers", true);
+            slider.transform.SetParent(limit.transform, false);
+            ((RectTransform)slider.transform).sizeDelta = new Vector2(120, 10);
+            screen.Add<ParentalControlScreenController>("timeLimitForLockDownSlider", slider,
+                "timeLimitForLockDownText", Label<LocalizedTextComponent>("TimeLimitText", limit));
+            GameObject toggle = Obj("ToggleTimeLimit", limit).At(0, -20);
+            var activation = toggle.Add<ToggleTimeLimitActivation>("text", Label<Text>("Label", toggle), "highlight", Obj("Highlight", toggle));
+            toggle.Add<Image>();
+            toggle.Add<UnityEngine.UI.Button>().onClick.AddListener(activation.ChangeIsCountingForLockdown);
+
+            if (app == GameManager.App.App1Clock)
+            {
+                GameObject clocks = Content("Clocks", screen);
+                foreach (AudioPronounciation pronunciation in new[] { AudioPronounciation.EastGerman, AudioPronounciation.WestGerman })
+                {
+                    GameObject button = Obj(pronunciation + "Button", clocks);
+                    var change = button.Add<AudioPronounciationChangeButton>("audioPronounciation", pronunciation, "backgroundHighlight", Obj("Highlight", button));
+                    button.Add<Image>();
+                    button.Add<UnityEngine.UI.Button>().onClick.AddListener(change.ChangeAudioPronounciation);
+                }
+            }
+
+            GameObject apps = Content("Apps", screen);
+            var openUrl = apps.Add<OpenUrl>();
+            Button("MoreAppsLink", apps, () => openUrl.OpenWebUrl("https://www.example.com/apps"));
+        }
+
+        static GameObject Content(string id, GameObject screen)
+        {
+            GameObject content = Obj(id + "Content", screen);
+            content.Add<TabContent>("contentId", id);
+            return content;
         }
 
         static void HeaderBar(GameObject manager)
