@@ -25,6 +25,9 @@ namespace Player
         {
             SceneManager.Register("Boot", () => Scenes.Boot.Build(app));
             SceneManager.Register("MainMenu", () => Scenes.MainMenu.Build(app));
+            if (app == GameManager.App.App1Clock) Scenes.App1Modules.Register(app);
+            else Scenes.App2Modules.Register(app);
+            Scenes.ShopAndConstruction.Register(app);
             SceneManager.LoadScene("Boot");
             Engine.Step();
         }

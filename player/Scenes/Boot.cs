@@ -35,8 +35,10 @@ namespace Player.Scenes
             root.Add<SoltadorLearningApps>();
             var tracking = Obj("TrackingController", root).Add<TrackingController>("partArray", new TrackingEventPart[0], "nameArray", new string[0]);
             var rating = Obj("RatingManager", root).Add<RatingManager>("configuration", Resources.Load<RatingScreenConfiguration>("RatingScreenConfiguration"));
-            var config = Obj("ConfigurationManager", root).Add<ConfigurationManager>("enumArray", new ModuleConfigId[0], "configArray", new string[0]);
-            Obj("InventoryManager", root).Add<InventoryManager>();
+            bool clock = app == GameManager.App.App1Clock;
+            var config = Obj("ConfigurationManager", root).Add<ConfigurationManager>("enumArray", clock ? App1Modules.ConfigIds : App2Modules.ConfigIds,
+                "configArray", clock ? App1Modules.ConfigPaths : App2Modules.ConfigPaths);
+            Obj("InventoryManager", root).Add<InventoryManager>("constructElementPrefabs", ShopAndConstruction.Prefabs(Prefabs));
             Obj("GameManager", root).Add<GameManager>("_id", app, "GameServicePrefab", GameServicePrefab(app, folder),
                 "trackingController", tracking, "ratingManagerInstance", rating, "configManagerInstance", config);
 

@@ -22,14 +22,52 @@ namespace Player.Scenes
             HeaderBar(manager);
             FullVersionOverlay(manager);
             LegalInformation(manager);
+            DifficultySelection(manager);
+            Screen<IngameModuleScreen>("ScreenIngameModule", manager).Add<IngameModuleScreenController>();
+            Screen<DisableIngameInputScreen>("DisableIngameInputScreen", manager);
+            Result(manager);
             foreach (var (name, type) in new[]
             {
-                ("ScreenDifficultySelection", typeof(DifficultySelectionScreen)),
-                ("ResultScreen", typeof(ResultScreen)), ("RatingScreen", typeof(RatingScreen)), ("ShopScreen", typeof(ShopScreen)),
-                ("ScreenConstructionModule", typeof(ConstructionModuleScreen)), ("ScreenIngameModule", typeof(IngameModuleScreen)),
-                ("DisableIngameInputScreen", typeof(DisableIngameInputScreen)), ("Module3TutorialScreen", typeof(Module3TutorialScreen)),
+                ("RatingScreen", typeof(RatingScreen)), ("ShopScreen", typeof(ShopScreen)),
+                ("ScreenConstructionModule", typeof(ConstructionModuleScreen)), ("Module3TutorialScreen", typeof(Module3TutorialScreen)),
             })
                 Obj(name, manager, false).Add(type);
+        }
+
+        static void DifficultySelection(GameObject manager)
+        {
+            GameObject screen = Screen<DifficultySelectionScreen>("ScreenDifficultySelection", manager);
+            var controller = screen.Add<DifficultySelectionScreenController>();
+            Button("EasyButton", screen, controller.SelectEasyDifficulty);
+            Button("MediumButton", screen, controller.SelectMediumDifficulty);
+            Button("HardButton", screen, controller.SelectHardDifficulty);
+        }
+
+        /// <summary>The result screen: four coins, each an animator whose reveal ends in the animation
+        /// events that play the coin sound (gold coins only) and move on to the next coin.</summary>
+        static void Result(GameObject manager)
+        {
+            GameObject screen = Screen<ResultScreen>("ResultScreen", manager);
+            var controller = screen.Add<ResultScreenController>();
+            foreach (string coin in new[] { "mouse", "owl", "hare", "bee" })
+            {
+                GameObject thaler = Obj(char.ToUpper(coin[0]) + coin.Substring(1) + "Thaler", screen);
+                Obj("Image", thaler).Add<UnityGameBase.Core.XUI.Image>();
+                thaler.Add<PlayNextThalerAnimation>();
+                thaler.Add<PlayThalerSound>();
+                var animator = thaler.Add<Animator>();
+                for (int variant = 0; variant <= 2; variant++)
+                {
+                    if (variant > 0) animator.AddEvent("Variant=" + variant, 0.3f, "PlayAudio");
+                    animator.AddEvent("Variant=" + variant, 0.5f, "PlayNextAntimation");
+                }
+                Set(controller, coin + "Thaler", thaler);
+                Set(controller, coin + "ThalerGold", Sprite(coin + "ThalerGold"));
+                Set(controller, coin + "ThalerGrey", Sprite(coin + "ThalerGrey"));
+            }
+            Button("ResultCloseButton", screen, controller.ClickedClose);
+            Button("ResultRepeatButton", screen, controller.ClickedRepeat);
+            Button("ResultShopButton", screen, controller.ClickedShop);
         }
 
         static GameObject Screen<T>(string name, GameObject manager) where T : BaseScreen
