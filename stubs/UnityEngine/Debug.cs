@@ -1,6 +1,6 @@
 // Stand-in for Unity's engine (UnityEngine): the log, Application and the attributes the code uses.
-// Each log call writes one line to the output (unless the host turns that off) and reaches the
-// subscribers of Application.logMessageReceived, where the host and the tests read it.
+// Each log call writes one line to Debug.output (the standard output unless the host says otherwise) and reaches the
+// subscribers of Application.logMessageReceived.
 using System;
 using System.IO;
 
@@ -10,14 +10,14 @@ namespace UnityEngine
 
     public static class Debug
     {
-        /// <summary>Whether log lines also go to the standard output.</summary>
-        public static bool writeToConsole = true;
+        /// <summary>Where the log lines go (null: nowhere); the host may point it elsewhere.</summary>
+        public static TextWriter output = Console.Out;
 
         static void Write(LogType type, object message)
         {
             string text = message == null ? "Null" : message.ToString().Replace("\r", "").Replace("\n", " ");
             string line = type == LogType.Log ? text : type.ToString().ToLowerInvariant() + ": " + text;
-            if (writeToConsole) Console.WriteLine(line);
+            if (output != null) output.WriteLine(line);
             Application.RaiseLog(text, type);
         }
         public static void Log(object message) { Write(LogType.Log, message); }

@@ -1,12 +1,15 @@
 using System;
-using System.Diagnostics;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.Loader;
 
 namespace LearningApps.Tests
 {
-    /// <summary>Runs the player as the README starts it, in a data folder of its own, with a fixed seed,
-    /// and hands back what it printed.</summary>
+    /// <summary>Runs the player's own boot, scenes and commands, as a start of the app: each run loads the
+    /// game into a fresh load context (fresh static state, as a new process), in a data folder of its
+    /// own, with a fixed seed, and hands back what it printed.</summary>
     public sealed class PlayerRun : IDisposable
     {
         readonly string app;
@@ -14,22 +17,84 @@ namespace LearningApps.Tests
 
         public PlayerRun(string app) { this.app = app; Directory.CreateDirectory(DataDir); }
 
-        /// <summary>Starts the game, types the commands, then quit; returns the output lines.</summary>
-        public string[] Run(params string[] commands)
+        sealed class GameContext : AssemblyLoadContext
         {
-            var start = new ProcessStartInfo("dotnet", $"\"{Path.Combine(AppContext.BaseDirectory, "Player.dll")}\" {app} --data \"{DataDir}\" --seed 1")
+            public GameContext() : base(true) { }
+            protected override Assembly Load(AssemblyName name)
             {
-                RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false,
-            };
-            using Process process = Process.Start(start);
-            foreach (string command in commands) process.StandardInput.WriteLine(command);
-            process.StandardInput.WriteLine("quit");
-            process.StandardInput.Close();
-            string output = process.StandardOutput.ReadToEnd();
-            string errors = process.StandardError.ReadToEnd();
-            process.WaitForExit();
-            if (errors.Length > 0) throw new Exception(errors);
-            return output.Split('\n').Select(l => l.TrimEnd('\r')).ToArray();
+                string path = Path.Combine(AppContext.BaseDirectory, name.Name + ".dll");
+                return name.Name == "LearningApps" || name.Name == "Stubs" || name.Name == "Player" || name.Name == "Newtonsoft.Json" ? LoadFromAssemblyPath(path) : null;
+            }
+        }
+
+        /// <summary>Reflection access to the running game, for a test's own calls behind the lite gate.</summary>
+        public sealed class Game
+        {
+            readonly AssemblyLoadContext context;
+            internal Game(AssemblyLoadContext context) { this.context = context; }
+
+            public Type Type(string name)
+            {
+                return context.Assemblies.Select(a => a.GetType(name)).First(t => t != null);
+            }
+
+            public object Call(object target, string method, params object[] args)
+            {
+                Type type = target as Type ?? target.GetType();
+                for (Type t = type; t != null; t = t.BaseType)
+                {
+                    MethodInfo m = t.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly)
+                        .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
+                    if (m != null) return m.Invoke(target is Type ? null : target, args);
+                }
+                throw new MissingMethodException(type.Name, method);
+            }
+
+            /// <summary>A component of the active object of that name.</summary>
+            public object Component(string objectName, string typeName)
+            {
+                object go = Call(Type("Player.Host"), "Find", objectName);
+                return Call(go, "GetComponent", Type(typeName));
+            }
+
+            /// <summary>Loads a scene as the game does, through the scene transition.</summary>
+            public void LoadScene(string name)
+            {
+                object game = Type("UnityGameBase.Game").GetProperty("Instance").GetValue(null);
+                Call(game.GetType().GetField("sceneTransition").GetValue(game), "LoadScene", name);
+            }
+        }
+
+        /// <summary>A test's own step that loads a scene behind the lite gate.</summary>
+        public static Action<Game> Load(string scene) { return game => game.LoadScene(scene); }
+
+        /// <summary>Starts the game, carries out the steps (a command line, or a test's own call), then
+        /// quit; returns the output lines.</summary>
+        public string[] Run(params object[] steps)
+        {
+            var context = new GameContext();
+            try
+            {
+                var game = new Game(context);
+                foreach (string assembly in new[] { "Stubs", "LearningApps", "Player" })
+                    context.LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, assembly + ".dll"));
+                var output = new StringWriter();
+                game.Type("UnityEngine.Debug").GetField("output").SetValue(null, output);
+                game.Type("UnityEngine.Application").GetProperty("persistentDataPath").SetValue(null, DataDir);
+                game.Call(game.Type("UnityEngine.Random"), "InitState", 1);
+                object host = Activator.CreateInstance(game.Type("Player.Host"), output);
+                game.Call(host, "Boot", Enum.Parse(game.Type("Lorvatia.GameManager+App"), app));
+                foreach (object step in steps.Append("quit"))
+                {
+                    if (step is Action<Game> call) call(game);
+                    else game.Call(host, "Execute", (string)step);
+                }
+                return output.ToString().Split('\n').Select(l => l.TrimEnd('\r')).ToArray();
+            }
+            finally
+            {
+                context.Unload();
+            }
         }
 
         public string SaveFile(string name) { return Path.Combine(DataDir, name); }
