@@ -42,6 +42,8 @@ namespace Player.Scenes
             Obj("GameManager", root).Add<GameManager>("_id", app, "GameServicePrefab", GameServicePrefab(app, folder),
                 "trackingController", tracking, "ratingManagerInstance", rating, "configManagerInstance", config);
 
+            Obj("AchievementManager", root).Add<AchievementManager>("configuration", Resources.Load<AchievementConfiguration>(folder + "/AchievementConfiguration"));
+
             GameObject timer = Obj("SoltadorTimerAnimator", root);
             timer.Add<Animator>();
             timer.Add<SoltadorTimerAnimator>();

@@ -1,6 +1,8 @@
 // The screens under the ScreenManager, hidden until shown, each with its controller and the children
 // its serialized fields name; buttons are wired to the controllers' public methods.
+using System;
 using Lorvatia;
+using Lorvatia.Audio;
 using Lorvatia.Configuration;
 using Lorvatia.Module;
 using Lorvatia.UserInterface;
@@ -166,6 +168,7 @@ namespace Player.Scenes
                 GameObject display = Obj(thaler + "Thaler", thalers);
                 display.Add<ThalerDisplay>("thalerType", thaler, "thalerSprite", Sprite(thaler + "Thaler"),
                     "imageObject", Obj("Image", display).Add<UnityEngine.UI.Image>(), "textObject", Label<Text>("Amount", display));
+                display.Add<PlayAudioClickThaler>("audioFile", Enum.Parse<AudioFile>("ThalerInfo_" + thaler));
             }
             Set(controller, "thalerContainer", thalers);
             Set(controller, "backButton", Button("BackButton", bar, controller.GoToBack));
