@@ -11,7 +11,7 @@ namespace Scripts.App1Uhrzeit.Game
     {
         protected override ISaveGameService CreateSaveGameService()
         {
-            return new App1SaveGameService();
+            return new AppSaveGameService<App1SaveGame>(new SaveGameSerializerXml());
         }
 
         protected override void AddTabs(ParentalScreenConfigurationService parentalScreenConfiguration)

@@ -10,7 +10,7 @@ namespace Scripts.App2English.Game
     {
         protected override ISaveGameService CreateSaveGameService()
         {
-            return new App2SaveGameService();
+            return new AppSaveGameService<App2SaveGame>(new SaveGameSerializerJson());
         }
     }
 }
