@@ -38,24 +38,6 @@ namespace UnityEngine
         }
         public static int frameCount { get; private set; }
 
-        /// <summary>Forgets every object and resets time, so a host can start a new game.</summary>
-        public static void Reset()
-        {
-            foreach (GameObject go in objects)
-            {
-                go.destroyed = true;
-                foreach (Component c in go.components) c.destroyed = true;
-            }
-            objects.Clear(); toDestroy.Clear(); deferred.Clear(); scheduled.Clear(); deferDepth = 0;
-            ActiveSceneName = "";
-            frameCount = 0;
-            Time.Reset();
-            Input.Reset();
-            Resources.UnloadUnusedAssets();
-            Physics2D.Reset();
-            SceneManagement.SceneManager.Reset();
-        }
-
         internal static void Register(GameObject go) { objects.Add(go); }
         internal static IEnumerable<GameObject> Live() { return objects.Where(o => !o.destroyed).ToList(); }
 
@@ -329,6 +311,5 @@ namespace UnityEngine
         internal static float levelLoadTime;
         public static int frameCount { get { return Engine.frameCount; } }
         internal static void Advance() { time += deltaTime; unscaledTime += frameStep; }
-        internal static void Reset() { time = 0; unscaledTime = 0; timeScale = 1f; levelLoadTime = 0; }
     }
 }

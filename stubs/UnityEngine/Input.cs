@@ -47,7 +47,6 @@ namespace UnityEngine
                 else { if (pressedNow.Contains(e.key)) break; queued.Dequeue(); held.Remove(e.key); up.Add(e.key); }
             }
         }
-        internal static void Reset() { held.Clear(); down.Clear(); up.Clear(); queued.Clear(); }
 
         public static bool GetKey(KeyCode key) { return held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }

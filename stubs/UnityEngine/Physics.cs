@@ -45,7 +45,6 @@ namespace UnityEngine
     public static class Physics2D
     {
         static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
-        internal static void Reset() { touching.Clear(); }
 
         static bool Live(Collider2D c) { return c && c.enabled && c.gameObject.activeInHierarchy; }
 
