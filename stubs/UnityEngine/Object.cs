@@ -248,8 +248,9 @@ namespace UnityEngine
             if (type.IsDefined(typeof(SerializableAttribute), false) && !type.IsValueType || type.IsValueType && !(type.Namespace ?? "").StartsWith("UnityEngine", StringComparison.Ordinal))
             {
                 object result = type.IsValueType ? value : Activator.CreateInstance(type, true);
-                foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-                    if (IsSerialized(f)) f.SetValue(result, CopyValue(f.GetValue(value), map, false));
+                for (Type t = type; t != null; t = t.BaseType)
+                    foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        if (IsSerialized(f)) f.SetValue(result, CopyValue(f.GetValue(value), map, false));
                 return result;
             }
             return value;
