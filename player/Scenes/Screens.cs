@@ -26,12 +26,64 @@ namespace Player.Scenes
             Screen<IngameModuleScreen>("ScreenIngameModule", manager).Add<IngameModuleScreenController>();
             Screen<DisableIngameInputScreen>("DisableIngameInputScreen", manager);
             Result(manager);
+            Shop(manager);
+            ConstructionModule(manager);
             foreach (var (name, type) in new[]
             {
-                ("RatingScreen", typeof(RatingScreen)), ("ShopScreen", typeof(ShopScreen)),
-                ("ScreenConstructionModule", typeof(ConstructionModuleScreen)), ("Module3TutorialScreen", typeof(Module3TutorialScreen)),
+                ("RatingScreen", typeof(RatingScreen)), ("Module3TutorialScreen", typeof(Module3TutorialScreen)),
             })
                 Obj(name, manager, false).Add(type);
+        }
+
+        static void ConstructionModule(GameObject manager)
+        {
+            GameObject screen = Screen<ConstructionModuleScreen>("ScreenConstructionModule", manager);
+            Button("ClearButton", screen, screen.Add<ConstructionModuleScreenController>().ClearConstruction);
+        }
+
+        /// <summary>The shop: a scroll view with its two scroll buttons for each kind of item, the
+        /// payment overlay with a coin for each type, and the container the bought item flies in.</summary>
+        static void Shop(GameObject manager)
+        {
+            GameObject screen = Screen<ShopScreen>("ShopScreen", manager);
+            GameObject item = ShopItem();
+            var views = new System.Collections.Generic.List<ShopScrollView>();
+            foreach (var (kind, type) in new[] { ("Buildings", ConstructElementType.Building), ("Decorations", ConstructElementType.Decoration) })
+            {
+                GameObject view = Obj(kind + "ScrollView", screen);
+                var scrollRect = view.Add<ScrollRect>();
+                var shopView = view.Add<ShopScrollView>("container", Obj(kind + "List", view), "inventoryElementPrefab", item, "shownElementType", type);
+                views.Add(shopView);
+                foreach (var (side, mode) in new[] { ("Left", ScrollButtonMode.Decrease), ("Right", ScrollButtonMode.Increase) })
+                {
+                    var scroll = Obj(kind + "Scroll" + side, view).Add<Lorvatia.Menu.ScrollButton>("scrollButtonMode", mode, "scrollRect", scrollRect, "shopScrollView", shopView);
+                    scroll.gameObject.Add<Image>();
+                    scroll.gameObject.Add<UnityEngine.UI.Button>().onClick.AddListener(scroll.Scroll);
+                }
+            }
+            GameObject overlay = Obj("ConfirmPaymentOverlay", screen);
+            var controller = screen.Add<ShopScreenController>("tweenContainer", Obj("TweenContainer", screen), "confirmPaymentOverlay", overlay,
+                "confirmPaymentOverlayCostText", Label<Text>("CostText", overlay), "shopScrollViews", views);
+            foreach (string coin in new[] { "mouse", "owl", "rabbit", "bee" })
+                Set(controller, coin + "Thaler", Obj("Pay" + char.ToUpper(coin[0]) + coin.Substring(1) + "Thaler", overlay));
+            Button("AcceptPaymentButton", overlay, controller.AcceptPayment);
+            Button("DeclinePaymentButton", overlay, controller.DeclinePayment);
+        }
+
+        /// <summary>A shop entry, kept outside the scenes: the piece's image, a background and a price
+        /// for each kind, a coin for each type; a tap opens the full-version overlay.</summary>
+        static GameObject ShopItem()
+        {
+            GameObject item = Obj("ShopItem", Boot.Prefabs);
+            var element = item.Add<InventoryUIElement>("buildingBackground", Obj("BuildingBackground", item), "decorationBackground", Obj("DecorationBackground", item),
+                "elementImage", Obj("ElementImage", item).Add<UnityGameBase.Core.XUI.Image>(),
+                "amountBuildingBackground", Obj("BuildingPriceBackground", item), "amountDecorationBackground", Obj("DecorationPriceBackground", item),
+                "amountBuildingText", Label<Text>("BuildingPrice", item), "amountDecorationText", Label<Text>("DecorationPrice", item));
+            foreach (string coin in new[] { "mouse", "owl", "rabbit", "bee" })
+                Set(element, coin + "ThalerObject", Obj("Price" + char.ToUpper(coin[0]) + coin.Substring(1) + "Thaler", item));
+            item.Add<Image>();
+            item.Add<UnityEngine.UI.Button>().onClick.AddListener(element.ClickedElement);
+            return item;
         }
 
         static void DifficultySelection(GameObject manager)
