@@ -1,5 +1,10 @@
+using Assets.Scripts.App2English.Services;
 using Assets.Scripts.Services;
 using Lorvatia;
+using Lorvatia.App2English.Configuration;
+using Scripts.App2English.Repositories;
+using Scripts.App2English.Services;
+using UnityEngine;
 
 namespace Scripts.App2English.Game
 {
@@ -11,6 +16,14 @@ namespace Scripts.App2English.Game
         protected override ISaveGameService CreateSaveGameService()
         {
             return new App2SaveGameService();
+        }
+
+        protected override void Awake()
+        {
+            base.Awake();
+            var saveGameService = ServiceLocator.Instance.Resolve<ISaveGameService>();
+            var vocabularyRepository = new VocabularyRepository(Resources.Load<VocabularyDatabase>("App2/VocabularyDatabase"));
+            ServiceLocator.Instance.Register<IModuleService>(new ModuleService(new VocabularyService(vocabularyRepository, saveGameService), saveGameService));
         }
     }
 }
