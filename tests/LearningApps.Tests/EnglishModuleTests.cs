@@ -157,7 +157,7 @@ namespace LearningApps.Tests
                 lines.SkipWhile(l => l != "end look").Where(l => l.StartsWith("audio Voice") || l.StartsWith("analytics")).Take(4));
             Assert.Equal(3, lines.Count(l => l == "audio Voice General_Feedback_CorrectResult"));
             Assert.Contains("screens HeaderBarScreen ScreenIngameModule ResultScreen", looks[1]);
-            string[] end = lines.SkipWhile(l => l != "analytics Dictionary:ActiveWords:Amount 3").Where(l => l.StartsWith("analytics")).Take(5).ToArray();
+            string[] end = lines.SkipWhile(l => l != "analytics Dictionary:ActiveWords:Amount 3").Where(l => l.StartsWith("analytics") && !l.Contains("Thaler")).Take(5).ToArray();
             Assert.Equal("analytics Dictionary:InactiveWords:Amount 57", end[1]);
             Assert.StartsWith("analytics TopicKitchen:Exit ", end[3]);
             Assert.StartsWith("analytics TopicKitchen:DifficultyHard:Exit ", end[4]);
