@@ -1,6 +1,7 @@
 // The first scene: the objects kept across loads (the game with its managers, the screens under the
 // ScreenManager, the timer animator, the camera) and the prefabs, kept outside the scenes.
 using System;
+using System.Globalization;
 using System.Linq;
 using Lorvatia;
 using Lorvatia.Audio;
@@ -63,7 +64,7 @@ namespace Player.Scenes
             {
                 var files = Enum.GetValues(typeof(AudioFile)).Cast<AudioFile>().Where(f => f != AudioFile.INVALID)
                     .Select(f => new AudioFileMapping { audioFile = f, audioClips = { AudioClip.Placeholder(f.ToString()) } }).ToList();
-                prefab.Add<App1AudioController>("audioSources", sources, "audioFiles", files);
+                prefab.Add<App1AudioController>("audioSources", sources, "audioFiles", files, "audioTimeValues", TimeValues());
                 prefab.Add<Scripts.App1Uhrzeit.Game.App1GameService>("mainMenuConfiguration", Resources.Load<MainMenuConfiguration>(folder + "/MainMenuConfiguration"),
                     "shopConfiguration", Resources.Load<ShopConfiguration>(folder + "/ShopConfiguration"));
             }
@@ -76,6 +77,27 @@ namespace Player.Scenes
                     "shopConfiguration", Resources.Load<ShopConfiguration>(folder + "/ShopConfiguration"));
             }
             return prefab;
+        }
+
+        /// <summary>Every quarter hour from 1:00 to 12:45 with a digital clip; full and half hours
+        /// are said alike everywhere (a general clip), quarters in East or West German.</summary>
+        static AudioTimeValue TimeValues()
+        {
+            var mappings = Enumerable.Range(4, 48).Select(q => q / 4f).Select(t =>
+            {
+                string name = "Time_" + t.ToString(CultureInfo.InvariantCulture);
+                bool regional = t % 0.5f != 0;
+                return new AudioTimeValueMapping
+                {
+                    timeValue = t, digitalPronounciation = AudioClip.Placeholder(name + "_Digital"),
+                    generalPronounciation = regional ? null : AudioClip.Placeholder(name),
+                    eastGermanPronounciation = regional ? AudioClip.Placeholder(name + "_East") : null,
+                    westGermanPronounciation = regional ? AudioClip.Placeholder(name + "_West") : null,
+                };
+            }).ToList();
+            var times = new AudioTimeValue();
+            Set(times, "audioTimes", mappings);
+            return times;
         }
     }
 }

@@ -1,6 +1,9 @@
 // The screens under the ScreenManager, hidden until shown, each with its controller and the children
 // its serialized fields name; buttons are wired to the controllers' public methods.
+using System.Collections.Generic;
+using System.Linq;
 using Lorvatia;
+using Lorvatia.Audio;
 using Lorvatia.Configuration;
 using Lorvatia.Module;
 using Lorvatia.UserInterface;
@@ -26,10 +29,11 @@ namespace Player.Scenes
             Screen<IngameModuleScreen>("ScreenIngameModule", manager).Add<IngameModuleScreenController>();
             Screen<DisableIngameInputScreen>("DisableIngameInputScreen", manager);
             Result(manager);
+            Module3Tutorial(manager);
             foreach (var (name, type) in new[]
             {
                 ("RatingScreen", typeof(RatingScreen)), ("ShopScreen", typeof(ShopScreen)),
-                ("ScreenConstructionModule", typeof(ConstructionModuleScreen)), ("Module3TutorialScreen", typeof(Module3TutorialScreen)),
+                ("ScreenConstructionModule", typeof(ConstructionModuleScreen)),
             })
                 Obj(name, manager, false).Add(type);
         }
@@ -68,6 +72,40 @@ namespace Player.Scenes
             Button("ResultCloseButton", screen, controller.ClickedClose);
             Button("ResultRepeatButton", screen, controller.ClickedRepeat);
             Button("ResultShopButton", screen, controller.ClickedShop);
+        }
+
+        /// <summary>The clock tutorial: a clock face with numbers, circles and hand handles, the chain
+        /// whose steps are animator states (each sends the events that start its voice and end the
+        /// step), per difficulty and, on Medium, per pronunciation; and the skip button.</summary>
+        static void Module3Tutorial(GameObject manager)
+        {
+            GameObject screen = Screen<Module3TutorialScreen>("Module3TutorialScreen", manager);
+            GameObject face = Obj("TutorialClock", screen);
+            GameObject steps = Obj("TutorialSteps", screen);
+            var animator = steps.Add<Animator>();
+            foreach (string state in new[] { "Instruction", "HourHandle", "MinuteHandle", "Quarters", "Digital1", "Digital2" })
+            {
+                animator.AddEvent(state, 0.1f, "AnimationStarted");
+                animator.AddEvent(state, 1.5f, "AnimationFinished");
+            }
+            GameObject skip = Obj("SkipButton", screen);
+            var controller = screen.Add<Module3TutorialScreenController>(
+                "numberObjects", Enumerable.Range(1, 12).Select(n => Obj("Number" + n, face)).ToList(),
+                "circleObjects", new List<GameObject> { Obj("HourCircle", face), Obj("MinuteCircle", face) },
+                "handleObjects", new[] { "HourHandle", "MinuteHandle" }.Select(n => Obj(n, face).Add<UnityGameBase.Core.XUI.Image>()).ToList(),
+                "fullHour", Obj("FullHour", face), "halfAnHour", Obj("HalfAnHour", face),
+                "animationAndAudioChain", steps.Add<AnimationAndAudioChain>("animator", animator), "finishButtonAnimator", skip.Add<Animator>(),
+                "easyChainData", Steps((AudioFile.Module3_TutorialInstruction, "Instruction"), (AudioFile.Module3_TutorialHourHandle, "HourHandle")),
+                "mediumEastGermanyChainData", Steps((AudioFile.Module3_TutorialMinuteHandle, "MinuteHandle"), (AudioFile.Module3_IntroTutorial_Medium_OstDeutsch, "Quarters")),
+                "mediumWestGermanyChainData", Steps((AudioFile.Module3_TutorialMinuteHandle, "MinuteHandle"), (AudioFile.Module3_IntroTutorial_Medium_WestDeutsch, "Quarters")),
+                "hardChainData", Steps((AudioFile.Module3_TutorialDigital1, "Digital1"), (AudioFile.Module3_TutorialDigital2, "Digital2")));
+            skip.Add<Image>();
+            skip.Add<Button>().onClick.AddListener(controller.SkipClicked);
+        }
+
+        static List<AnimationAndAudioData> Steps(params (AudioFile audio, string animation)[] steps)
+        {
+            return steps.Select(s => new AnimationAndAudioData { AudioFile = s.audio, AnimationName = s.animation }).ToList();
         }
 
         static GameObject Screen<T>(string name, GameObject manager) where T : BaseScreen

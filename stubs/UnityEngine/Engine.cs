@@ -23,7 +23,8 @@ namespace UnityEngine
         static readonly List<(GameObject target, float at, string method, object argument)> scheduled = new List<(GameObject, float, string, object)>();
         internal static string ActiveSceneName = "";
 
-        /// <summary>Sends a message to an object after a delay in game time, as an animation event does.</summary>
+        /// <summary>Sends a message to an object after a delay in game time, as an animation event does;
+        /// an object made inactive meanwhile gets none, as its animator stops.</summary>
         public static void Schedule(GameObject target, float delay, string method, object argument = null)
         {
             scheduled.Add((target, Time.time + delay, method, argument));
@@ -33,7 +34,7 @@ namespace UnityEngine
             foreach (var s in scheduled.Where(s => s.at <= Time.time + 1e-5f).ToList())
             {
                 scheduled.Remove(s);
-                if (s.target) s.target.SendMessage(s.method, s.argument);
+                if (s.target && s.target.activeInHierarchy) s.target.SendMessage(s.method, s.argument);
             }
         }
         public static int frameCount { get; private set; }

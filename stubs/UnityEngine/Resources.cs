@@ -56,10 +56,10 @@ namespace UnityEngine
         /// <summary>An asset file may name its concrete class in "$type", for a load through its base class.</summary>
         static Type AssetType(string file, Type requested)
         {
-            var header = JsonConvert.DeserializeObject<Dictionary<string, object>>(File.ReadAllText(file));
+            var header = JsonConvert.DeserializeObject<Dictionary<string, object>>(File.ReadAllText(file), new JsonSerializerSettings { MetadataPropertyHandling = MetadataPropertyHandling.Ignore });
             object typeName;
             if (header == null || !header.TryGetValue("$type", out typeName)) return requested;
-            return AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType((string)typeName)).FirstOrDefault(t => t != null) ?? requested;
+            return Type.GetType((string)typeName) ?? AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType((string)typeName)).FirstOrDefault(t => t != null) ?? requested;
         }
 
         public static ResourceRequest LoadAsync<T>(string path) where T : Object
