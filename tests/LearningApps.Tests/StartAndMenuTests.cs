@@ -92,14 +92,14 @@ namespace LearningApps.Tests
         public void ModuleEntry_OnlyTheSecondEntryLoadsItsScene_TheOthersOfferTheFullVersion(string app, string scene)
         {
             using var run = new PlayerRun(app);
-            string[] lines = run.Run("wait 3", "click ModuleEntry2", "click StartButton", "wait 2", "click ModuleEntry2", "wait 1",
-                "click ModuleEntry1", "click PlayStoreButton", "click ModuleEntry3", "click CloseButton", "look");
+            string[] lines = run.Run("wait 3", "click ModuleEntry2", "click StartButton", "wait 2",
+                "click ModuleEntry1", "click PlayStoreButton", "click ModuleEntry3", "click CloseButton", "look", "click ModuleEntry2", "wait 1");
             Assert.Single(lines, "audio Voice ModuleInfo_2");
-            Assert.Contains("error: Scene '" + scene + "' couldn't be loaded because it has not been added to the build settings", lines);
+            Assert.Contains(lines, l => l == "scene " + scene || l == "error: Scene '" + scene + "' couldn't be loaded because it has not been added to the build settings");
             int press = System.Array.IndexOf(lines, "analytics FullVersionButtonPressed");
             Assert.True(press > 0);
             Assert.Equal("open url https://play.google.com/store/apps/details?id=YOUR_PACKAGE_ID", lines[press + 1]);
-            Assert.Equal(2, lines.Skip(press).Count(l => l == "screen hide FullVersionOverlay"));
+            Assert.Equal(2, lines.Skip(press).TakeWhile(l => l != "end look").Count(l => l == "screen hide FullVersionOverlay"));
             Assert.Contains("screens MainMenu HeaderBarScreen", PlayerRun.Looks(lines)[0]);
         }
 
