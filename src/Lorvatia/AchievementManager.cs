@@ -10,9 +10,9 @@ using UnityEngine;
 namespace Lorvatia
 {
     /// <summary>
-    /// Decides the thalers of a finished module: the mouse for finishing, the owl for no mistake,
-    /// the hare for finishing within the module's time limit of that difficulty and the bee when
-    /// the bee thresholds are met. Each thaler is added to the spendable storage and to the
+    /// Decides the thalers of a finished module as the reward voices rank them: the mouse for
+    /// finishing, the owl for no mistake, the hare for that and finishing within the module's time
+    /// limit of that difficulty, and the bee when the bee thresholds are met. Each thaler is added to the spendable storage and to the
     /// achievement counts; after a bee the counters it used start again.
     /// </summary>
     public class AchievementManager : MonoBehaviour
@@ -60,9 +60,9 @@ namespace Lorvatia
             var result = new AchievementResult
             {
                 mouseThalerAchieved = true,
-                owlThalerAchieved = mistakes == 0,
-                hareThalerAchieved = IsWithinTimeLimit(moduleIndex, difficulty, Time.time - timeTrackingStart)
+                owlThalerAchieved = mistakes == 0
             };
+            result.hareThalerAchieved = result.owlThalerAchieved && IsWithinTimeLimit(moduleIndex, difficulty, Time.time - timeTrackingStart);
             Award(saveGame, AchievementThaler.Mouse, result.mouseThalerAchieved, moduleConfigId, difficulty);
             Award(saveGame, AchievementThaler.Owl, result.owlThalerAchieved, moduleConfigId, difficulty);
             Award(saveGame, AchievementThaler.Hare, result.hareThalerAchieved, moduleConfigId, difficulty);

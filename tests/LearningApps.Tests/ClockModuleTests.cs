@@ -20,17 +20,7 @@ namespace LearningApps.Tests
             return new object[] { "wait 3", PlayerRun.Load(scene), "wait 2" }.Concat(then).ToArray();
         }
 
-        static object[] FromMenu(params object[] then) { return Menu.Cast<object>().Concat(then).ToArray(); }
-
-        /// <summary>Commands made from the running game's state, carried out by the player there and then.</summary>
-        static Action<PlayerRun.Game> Then(Func<PlayerRun.Game, IEnumerable<string>> commands)
-        {
-            return game =>
-            {
-                object host = Activator.CreateInstance(game.Type("Player.Host"), game.Type("UnityEngine.Debug").GetField("output").GetValue(null));
-                foreach (string command in commands(game).ToList()) game.Call(host, "Execute", command);
-            };
-        }
+        internal static object[] FromMenu(params object[] then) { return Menu.Cast<object>().Concat(then).ToArray(); }
 
         /// <summary>A component of the named object, then its members in turn.</summary>
         static object Read(PlayerRun.Game game, string objectName, string type, params string[] members)
@@ -62,7 +52,7 @@ namespace LearningApps.Tests
         static float SortValue(PlayerRun.Game game, string card) { return (float)Read(game, card, "Lorvatia.DragCard", "GetSpecialConfiguration", "GetSortValue"); }
         static float ClockValue(PlayerRun.Game game, string clock) { return (float)Read(game, clock, "Lorvatia.Clock", "GetConfig", "clockValue"); }
         static float CardTime(PlayerRun.Game game) { return (float)Read(game, "TimeCard", "Lorvatia.Module.ClockTimeCard", "GetSpecialConfiguration", "GetTimeValue"); }
-        static string Clocks(PlayerRun.Game game, Func<float, bool> right) { return new[] { "Clock1", "Clock2", "Clock3" }.First(c => right(ClockValue(game, c))); }
+        internal static string Clocks(PlayerRun.Game game, Func<float, bool> right) { return new[] { "Clock1", "Clock2", "Clock3" }.First(c => right(ClockValue(game, c))); }
 
         /// <summary>The cards of a level ordered by their values.</summary>
         static string[] Cards(PlayerRun.Game game, string level, int count, bool ascending = true)
@@ -101,13 +91,13 @@ namespace LearningApps.Tests
 
         static void SetField(PlayerRun.Game game, object target, string field, object value) { game.Call(game.Type("Player.Kit"), "Set", target, field, value); }
 
-        static float CardValue(PlayerRun.Game game) { return (float)Read(game, "ClockCard", "Lorvatia.ClockCard", "GetSpecialConfiguration", "GetCardValue"); }
+        internal static float CardValue(PlayerRun.Game game) { return (float)Read(game, "ClockCard", "Lorvatia.ClockCard", "GetSpecialConfiguration", "GetCardValue"); }
 
         /// <summary>Taps the clock that is right for the card, then waits for the next round.</summary>
-        static readonly Action<PlayerRun.Game> RightClock = Then(game => new[] { "click " + Clocks(game, v => v == CardValue(game)), "wait 4" });
+        internal static readonly Action<PlayerRun.Game> RightClock = PlayerRun.Then(game => new[] { "click " + Clocks(game, v => v == CardValue(game)), "wait 4" });
 
         /// <summary>Answers the parents' gate with the answer to the question it shows.</summary>
-        static readonly Action<PlayerRun.Game> AnswerGate = Then(game =>
+        static readonly Action<PlayerRun.Game> AnswerGate = PlayerRun.Then(game =>
         {
             string question = (string)Read(game, "Question", "UnityGameBase.Core.XUI.LocalizedTextComponent", "text");
             var config = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "ParentalControlPasswordConfiguration.json")));
@@ -214,9 +204,9 @@ namespace LearningApps.Tests
             string Magnet(PlayerRun.Game game, int i) { return At(game, "EasyMagnet" + i); }
             // With the values a < b < c the row goes c b a (wrong), b c a and a c b (each a swap, wrong), a b c (right).
             string[] lines = run.Run(Module("SceneApp1Module1", "click EasyButton", "wait 3",
-                Then(game => { cards = Cards(game, "Easy", 3); return new[] { "drag " + cards[2] + " " + Magnet(game, 1), "drag " + cards[1] + " " + Magnet(game, 2), "drag " + cards[0] + " " + Magnet(game, 3), "wait 1", "look",
+                PlayerRun.Then(game => { cards = Cards(game, "Easy", 3); return new[] { "drag " + cards[2] + " " + Magnet(game, 1), "drag " + cards[1] + " " + Magnet(game, 2), "drag " + cards[0] + " " + Magnet(game, 3), "wait 1", "look",
                     "drag " + cards[2] + " " + Magnet(game, 2), "wait 1", "drag " + cards[0] + " " + Magnet(game, 1), "wait 1", "drag " + cards[1] + " " + Magnet(game, 2), "wait 5", "look" }; }),
-                Then(game => { slot = At(game, "EasyCard1"); return new[] { "drag EasyCard1 " + Magnet(game, 1), "drag EasyCard2 " + slot.Split(' ')[0] + " -2", "wait 1" }; }),
+                PlayerRun.Then(game => { slot = At(game, "EasyCard1"); return new[] { "drag EasyCard1 " + Magnet(game, 1), "drag EasyCard2 " + slot.Split(' ')[0] + " -2", "wait 1" }; }),
                 (Action<PlayerRun.Game>)(game => landed = At(game, "EasyCard2"))));
             string[][] looks = PlayerRun.Looks(lines);
             Assert.Equal(slot, landed);
@@ -234,7 +224,7 @@ namespace LearningApps.Tests
         {
             using var run = new PlayerRun(App);
             string[] lines = run.Run(FromMenu("click EasyButton", "wait 3", "look", "click TaskButton", "wait 1", "click TutorialButton", "wait 1",
-                Then(game => new[] { "click " + Clocks(game, v => v != CardValue(game)), "wait 2" }), RightClock, "look"));
+                PlayerRun.Then(game => new[] { "click " + Clocks(game, v => v != CardValue(game)), "wait 2" }), RightClock, "look"));
             string[][] looks = PlayerRun.Looks(lines);
             string card = Shown(looks[0], "ClockCard [").Single();
             string value = card.Substring("ClockCard [Card_".Length).TrimEnd(']');
@@ -255,7 +245,7 @@ namespace LearningApps.Tests
             float time = 0;
             string[] lines = run.Run(Module("SceneApp1Module3", "click MediumButton", "wait 1.5", "click SkipButton", "wait 2", "click FinishButton", "wait 6",
                 "click FinishButton", "wait 2", "click TaskButton", "wait 3",
-                Then(game => { time = CardTime(game); return SetHands(time).Concat(new[] { "wait 1", "look", "click FinishButton", "wait 4", "look" }); })));
+                PlayerRun.Then(game => { time = CardTime(game); return SetHands(time).Concat(new[] { "wait 1", "look", "click FinishButton", "wait 4", "look" }); })));
             string[][] looks = PlayerRun.Looks(lines);
             string spoken = "audio Voice Time_" + (time % 12).ToString(CultureInfo.InvariantCulture);
             Assert.Contains("TimeCard [TimeCard_" + time.ToString(CultureInfo.InvariantCulture) + "]", looks[0]);
@@ -333,8 +323,8 @@ namespace LearningApps.Tests
                 for (int i = 0; i < values.Length; i++) SetField(game, cards[i], "sortValue", values[i]);
             };
             string[] lines = run.Run(new object[] { "wait 3", configure }.Concat(Module("SceneApp1Module1", "click EasyButton", "wait 3",
-                Then(game => { wrong = Cards(game, "Easy", 3, !ascending); return wrong.Select((c, i) => "drag " + c + " " + At(game, "EasyMagnet" + (i + 1))).Concat(new[] { "wait 1", "look" }); }),
-                Then(game => new[] { "drag " + wrong[2] + " " + At(game, "EasyMagnet1"), "wait 3" })).Skip(1)).ToArray());
+                PlayerRun.Then(game => { wrong = Cards(game, "Easy", 3, !ascending); return wrong.Select((c, i) => "drag " + c + " " + At(game, "EasyMagnet" + (i + 1))).Concat(new[] { "wait 1", "look" }); }),
+                PlayerRun.Then(game => new[] { "drag " + wrong[2] + " " + At(game, "EasyMagnet1"), "wait 3" })).Skip(1)).ToArray());
             Assert.Equal(new[] { true, false, true }, wrong.Select(card => Highlighted(PlayerRun.Looks(lines)[0], card)).ToArray());
             Assert.Single(lines, "analytics Module1:FailedAttempt");
             Assert.Single(lines, "audio Voice Module_Generic_CorrectResult");
@@ -345,7 +335,7 @@ namespace LearningApps.Tests
         {
             using var run = new PlayerRun(App);
             var tasks = new List<string>();
-            Action<PlayerRun.Game> round = Then(game =>
+            Action<PlayerRun.Game> round = PlayerRun.Then(game =>
             {
                 string task = Read(game, "ClockCard", "Lorvatia.ClockCard", "GetSpecialConfiguration", "GetCardTask").ToString();
                 tasks.Add(task);
@@ -368,7 +358,7 @@ namespace LearningApps.Tests
         {
             using var run = new PlayerRun(App);
             float first = 0;
-            Func<int, int, Action<PlayerRun.Game>> set = (hours, quarters) => Then(game =>
+            Func<int, int, Action<PlayerRun.Game>> set = (hours, quarters) => PlayerRun.Then(game =>
             {
                 float time = CardTime(game);
                 if (first == 0) first = time;

@@ -12,7 +12,7 @@ namespace LearningApps.Tests
 {
     public class EnglishModuleTests
     {
-        static readonly string[] ToKitchen = { "wait 3", "click StartButton", "wait 2", "click ModuleEntry2", "wait 3" };
+        internal static readonly string[] ToKitchen = { "wait 3", "click StartButton", "wait 2", "click ModuleEntry2", "wait 3" };
 
         /// <summary>The vocabulary database, in the order of the identifiers.</summary>
         static readonly JToken[] Words = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "App2", "VocabularyDatabase.json")))["vocabularies"].ToArray();
@@ -41,24 +41,14 @@ namespace LearningApps.Tests
 
         static string Name(object component) { return (string)Get(Get(component, "gameObject"), "name"); }
 
-        /// <summary>Commands worked out from the game's state when the step is reached.</summary>
-        static Action<PlayerRun.Game> Do(Func<PlayerRun.Game, IEnumerable<string>> commands)
-        {
-            return game =>
-            {
-                object host = Activator.CreateInstance(game.Type("Player.Host"), game.Type("UnityEngine.Debug").GetField("output").GetValue(null));
-                foreach (string command in commands(game).ToList()) game.Call(host, "Execute", command);
-            };
-        }
-
         /// <summary>Taps each shown hidden item and closes its zoom; looks at the first zoom.</summary>
-        static readonly Action<PlayerRun.Game> FindAll = Do(game => ((IEnumerable)Get(game.Component("Module", "Lorvatia.Module.ModuleFindItems"), "ItemsNotFound"))
+        static readonly Action<PlayerRun.Game> FindAll = PlayerRun.Then(game => ((IEnumerable)Get(game.Component("Module", "Lorvatia.Module.ModuleFindItems"), "ItemsNotFound"))
             .Cast<object>().SelectMany((item, i) => new[] { "click " + Name(item), "wait 0.3", i == 0 ? "look" : "wait 0", "click CloseZoom" }));
 
         /// <summary>Taps the card of the requested word, or with right false another card.</summary>
         static Action<PlayerRun.Game> Choose(bool right)
         {
-            return Do(game =>
+            return PlayerRun.Then(game =>
             {
                 object module = game.Component("Module", "Lorvatia.Module.ModuleChoseImage");
                 object requested = Get(module, "_currentlyRequestedVocabulary");
@@ -68,9 +58,9 @@ namespace LearningApps.Tests
 
         /// <summary>Drags the letter cards onto the empty visible slots in the word's order; with swap the first
         /// two letters change places.</summary>
-        static Action<PlayerRun.Game> Spell(bool swap = false)
+        internal static Action<PlayerRun.Game> Spell(bool swap = false)
         {
-            return Do(game =>
+            return PlayerRun.Then(game =>
             {
                 object module = game.Component("Module", "Lorvatia.Module.ModulePlaceLetters");
                 string word = ((string)Get(Get(module, "_currentVocabulary"), "Name")).Replace(" ", "");
@@ -202,7 +192,7 @@ namespace LearningApps.Tests
         public void PlaceLetters_AWrongFullRowHighlightsTheWrongLettersOnce_MovingThemRightScores()
         {
             using var run = new PlayerRun("App2English");
-            Action<PlayerRun.Game> fix = Do(game =>
+            Action<PlayerRun.Game> fix = PlayerRun.Then(game =>
             {
                 var slots = ((IEnumerable)game.Call(game.Component("Module", "Lorvatia.Module.ModulePlaceLetters"), "GetMagnets")).Cast<object>().ToList();
                 object at = Get(Get(slots[1], "transform"), "position");

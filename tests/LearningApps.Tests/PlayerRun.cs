@@ -68,6 +68,17 @@ namespace LearningApps.Tests
         /// <summary>A test's own step that loads a scene behind the lite gate.</summary>
         public static Action<Game> Load(string scene) { return game => game.LoadScene(scene); }
 
+        /// <summary>A test's own step: commands worked out from the running game's state, carried out by the
+        /// player there and then.</summary>
+        public static Action<Game> Then(Func<Game, IEnumerable<string>> commands)
+        {
+            return game =>
+            {
+                object host = Activator.CreateInstance(game.Type("Player.Host"), game.Type("UnityEngine.Debug").GetField("output").GetValue(null));
+                foreach (string command in commands(game).ToList()) game.Call(host, "Execute", command);
+            };
+        }
+
         /// <summary>Starts the game, carries out the steps (a command line, or a test's own call), then
         /// quit; returns the output lines.</summary>
         public string[] Run(params object[] steps)
