@@ -25,28 +25,13 @@ namespace LearningApps.Tests
         /// <summary>A component of the named object, then its members in turn.</summary>
         static object Read(PlayerRun.Game game, string objectName, string type, params string[] members)
         {
-            return Member(game.Component(objectName, type), members);
-        }
-
-        /// <summary>Members in turn: methods without arguments, fields (private ones of base classes too), properties.</summary>
-        static object Member(object value, params string[] members)
-        {
-            foreach (string member in members)
-            {
-                Type type = value.GetType();
-                MethodInfo method = type.GetMethod(member, Type.EmptyTypes);
-                FieldInfo field = null;
-                for (Type t = type; field == null && t != null; t = t.BaseType)
-                    field = t.GetField(member, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                value = method != null ? method.Invoke(value, null) : field != null ? field.GetValue(value) : type.GetProperty(member).GetValue(value);
-            }
-            return value;
+            return PlayerRun.Member(game.Component(objectName, type), members);
         }
 
         static string At(PlayerRun.Game game, string name)
         {
             object position = Read(game, name, "UnityEngine.Transform", "position");
-            return string.Format(CultureInfo.InvariantCulture, "{0:0.##} {1:0.##}", Member(position, "x"), Member(position, "y"));
+            return string.Format(CultureInfo.InvariantCulture, "{0:0.##} {1:0.##}", PlayerRun.Member(position, "x"), PlayerRun.Member(position, "y"));
         }
 
         static float SortValue(PlayerRun.Game game, string card) { return (float)Read(game, card, "Lorvatia.DragCard", "GetSpecialConfiguration", "GetSortValue"); }
@@ -97,11 +82,9 @@ namespace LearningApps.Tests
         internal static readonly Action<PlayerRun.Game> RightClock = PlayerRun.Then(game => new[] { "click " + Clocks(game, v => v == CardValue(game)), "wait 4" });
 
         /// <summary>Answers the parents' gate with the answer to the question it shows.</summary>
-        static readonly Action<PlayerRun.Game> AnswerGate = PlayerRun.Then(game =>
+        static readonly Action<PlayerRun.Game> AnswerGate = PlayerRun.Then(game => new[]
         {
-            string question = (string)Read(game, "Question", "UnityGameBase.Core.XUI.LocalizedTextComponent", "text");
-            var config = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "ParentalControlPasswordConfiguration.json")));
-            return new[] { "type Answer " + config["questions"].First(q => (string)q["question"] == question)["answer"], "click ValidateButton" };
+            "type Answer " + ParentsAreaTests.Answer((string)Read(game, "Question", "UnityGameBase.Core.XUI.LocalizedTextComponent", "text")), "click ValidateButton"
         });
 
         static bool Highlighted(string[] look, string card)
@@ -386,8 +369,8 @@ namespace LearningApps.Tests
                 "click BackButton", "wait 1", "click StartButton", "wait 2", "click ModuleEntry2", "wait 2", "click EasyButton", "wait 58", "look",
                 RightClock, "look", "click BackButton", "wait 2", "look", (Action<PlayerRun.Game>)(game =>
                 {
-                    var queue = (System.Collections.IEnumerable)Member(game.Type("Lorvatia.GameManager").GetField("audioController").GetValue(null), "sceneTransitionAudioList");
-                    held = queue.Cast<object>().Select(voice => (string)Member(voice, "AudioClip", "name")).ToArray();
+                    var queue = (System.Collections.IEnumerable)PlayerRun.Member(game.Type("Lorvatia.GameManager").GetField("audioController").GetValue(null), "sceneTransitionAudioList");
+                    held = queue.Cast<object>().Select(voice => (string)PlayerRun.Member(voice, "AudioClip", "name")).ToArray();
                 }));
             string[][] looks = PlayerRun.Looks(lines);
             Assert.Single(lines, "audio Voice AppLockDown_Delayed");

@@ -25,24 +25,10 @@ namespace LearningApps.Tests
 
         static string GroupOf(string id) { return (string)Words.First(w => (string)w["id"] == id)["group"]; }
 
-        /// <summary>A field or property of a game object, private ones of base classes too.</summary>
-        static object Get(object target, string member)
-        {
-            const BindingFlags all = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-            for (Type t = target.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(member, all);
-                if (f != null) return f.GetValue(target);
-                PropertyInfo p = t.GetProperty(member, all);
-                if (p != null) return p.GetValue(target);
-            }
-            throw new MissingMemberException(target.GetType().Name, member);
-        }
-
-        static string Name(object component) { return (string)Get(Get(component, "gameObject"), "name"); }
+        static string Name(object component) { return (string)PlayerRun.Member(PlayerRun.Member(component, "gameObject"), "name"); }
 
         /// <summary>Taps each shown hidden item and closes its zoom; looks at the first zoom.</summary>
-        static readonly Action<PlayerRun.Game> FindAll = PlayerRun.Then(game => ((IEnumerable)Get(game.Component("Module", "Lorvatia.Module.ModuleFindItems"), "ItemsNotFound"))
+        static readonly Action<PlayerRun.Game> FindAll = PlayerRun.Then(game => ((IEnumerable)PlayerRun.Member(game.Component("Module", "Lorvatia.Module.ModuleFindItems"), "ItemsNotFound"))
             .Cast<object>().SelectMany((item, i) => new[] { "click " + Name(item), "wait 0.3", i == 0 ? "look" : "wait 0", "click CloseZoom" }));
 
         /// <summary>Taps the card of the requested word, or with right false another card.</summary>
@@ -51,8 +37,8 @@ namespace LearningApps.Tests
             return PlayerRun.Then(game =>
             {
                 object module = game.Component("Module", "Lorvatia.Module.ModuleChoseImage");
-                object requested = Get(module, "_currentlyRequestedVocabulary");
-                return new[] { "click " + Name(((IEnumerable)Get(module, "_cards")).Cast<object>().First(c => Get(c, "Id").Equals(requested) == right)) };
+                object requested = PlayerRun.Member(module, "_currentlyRequestedVocabulary");
+                return new[] { "click " + Name(((IEnumerable)PlayerRun.Member(module, "_cards")).Cast<object>().First(c => PlayerRun.Member(c, "Id").Equals(requested) == right)) };
             });
         }
 
@@ -63,19 +49,19 @@ namespace LearningApps.Tests
             return PlayerRun.Then(game =>
             {
                 object module = game.Component("Module", "Lorvatia.Module.ModulePlaceLetters");
-                string word = ((string)Get(Get(module, "_currentVocabulary"), "Name")).Replace(" ", "");
+                string word = ((string)PlayerRun.Member(PlayerRun.Member(module, "_currentVocabulary"), "Name")).Replace(" ", "");
                 var slots = ((IEnumerable)game.Call(module, "GetMagnets")).Cast<object>().ToList();
-                var free = ((IEnumerable)Get(module, "_cards")).Cast<object>().Where(c => (bool)Get(Get(c, "gameObject"), "activeSelf") && !(bool)Get(c, "Freeze")).ToList();
+                var free = ((IEnumerable)PlayerRun.Member(module, "_cards")).Cast<object>().Where(c => (bool)PlayerRun.Member(PlayerRun.Member(c, "gameObject"), "activeSelf") && !(bool)PlayerRun.Member(c, "Freeze")).ToList();
                 var commands = new List<string>();
                 for (int i = 0; i < word.Length; i++)
                 {
-                    if (Get(slots[i], "magnetizedObject") != null) continue;
+                    if (PlayerRun.Member(slots[i], "magnetizedObject") != null) continue;
                     char letter = word[swap && i < 2 ? 1 - i : i];
-                    object card = free.FirstOrDefault(c => (string)Get(c, "Text") == letter.ToString());
+                    object card = free.FirstOrDefault(c => (string)PlayerRun.Member(c, "Text") == letter.ToString());
                     if (card == null) continue;
                     free.Remove(card);
-                    object at = Get(Get(slots[i], "transform"), "position");
-                    commands.Add(string.Format(CultureInfo.InvariantCulture, "drag {0} {1} {2}", Name(card), Get(at, "x"), Get(at, "y")));
+                    object at = PlayerRun.Member(PlayerRun.Member(slots[i], "transform"), "position");
+                    commands.Add(string.Format(CultureInfo.InvariantCulture, "drag {0} {1} {2}", Name(card), PlayerRun.Member(at, "x"), PlayerRun.Member(at, "y")));
                 }
                 return commands;
             });
@@ -195,8 +181,8 @@ namespace LearningApps.Tests
             Action<PlayerRun.Game> fix = PlayerRun.Then(game =>
             {
                 var slots = ((IEnumerable)game.Call(game.Component("Module", "Lorvatia.Module.ModulePlaceLetters"), "GetMagnets")).Cast<object>().ToList();
-                object at = Get(Get(slots[1], "transform"), "position");
-                return new[] { string.Format(CultureInfo.InvariantCulture, "drag {0} {1} {2}", Get(Get(slots[0], "magnetizedObject"), "name"), Get(at, "x"), Get(at, "y")) };
+                object at = PlayerRun.Member(PlayerRun.Member(slots[1], "transform"), "position");
+                return new[] { string.Format(CultureInfo.InvariantCulture, "drag {0} {1} {2}", PlayerRun.Member(PlayerRun.Member(slots[0], "magnetizedObject"), "name"), PlayerRun.Member(at, "x"), PlayerRun.Member(at, "y")) };
             });
             string[] lines = run.Run("wait 3", PlayerRun.Load("SceneApp2RoomModule1"), "wait 2", "click HardButton", PlayerRun.Load("SceneApp2Module3"), "wait 3",
                 "click LetterStartButton", "wait 0.5", Spell(true), "wait 1.5", "look", fix, "wait 3.2", "look");
@@ -238,8 +224,8 @@ namespace LearningApps.Tests
             using var run = new PlayerRun("App2English");
             string id = null;
             var points = new List<float>();
-            Action<PlayerRun.Game> read = game => points.Add((float)Get(((IEnumerable)game.Call(Get(ModuleService(game), "_vocabularyService"), "GetAll")).Cast<object>()
-                .First(v => Get(v, "Id").ToString() == id), "KnowledgePoints"));
+            Action<PlayerRun.Game> read = game => points.Add((float)PlayerRun.Member(((IEnumerable)game.Call(PlayerRun.Member(ModuleService(game), "_vocabularyService"), "GetAll")).Cast<object>()
+                .First(v => PlayerRun.Member(v, "Id").ToString() == id), "KnowledgePoints"));
             Func<bool, Action<PlayerRun.Game>> answer = right => game =>
             {
                 game.Call(ModuleService(game), "UpdateVocabularyProgress", Enum.Parse(game.Type("Scripts.App2English.Models.VocabularyIdentifier"), id), right);
@@ -249,7 +235,7 @@ namespace LearningApps.Tests
             {
                 object service = ModuleService(game);
                 game.Call(service, "SetTopic", Enum.Parse(game.Type("Scripts.App2English.Models.VocabularyTopic"), "Kitchen"));
-                id = Get(((IList)game.Call(service, "GetVocabularies"))[0], "Id").ToString();
+                id = PlayerRun.Member(((IList)game.Call(service, "GetVocabularies"))[0], "Id").ToString();
             };
             string[] first = run.Run("wait 3", pick, answer(true), answer(true), answer(false), answer(false), answer(false), answer(true));
             run.Run("wait 3", read);

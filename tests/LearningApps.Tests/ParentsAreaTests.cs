@@ -8,10 +8,15 @@ namespace LearningApps.Tests
 {
     public class ParentsAreaTests
     {
-        /// <summary>The answer to the question the gate shows, from the game's own question list.</summary>
+        /// <summary>The answer to the question the last look shows.</summary>
         static string AnswerTo(string[] lines)
         {
-            string question = lines.Last(l => l.Trim().StartsWith("Question \"")).Trim().Substring("Question ".Length).Trim('"');
+            return Answer(lines.Last(l => l.Trim().StartsWith("Question \"")).Trim().Substring("Question ".Length).Trim('"'));
+        }
+
+        /// <summary>The answer to a gate question, from the game's own question list.</summary>
+        internal static string Answer(string question)
+        {
             var config = JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "ParentalControlPasswordConfiguration.json")));
             return (string)config["questions"].First(q => (string)q["question"] == question)["answer"];
         }

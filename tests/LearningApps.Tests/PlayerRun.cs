@@ -65,6 +65,30 @@ namespace LearningApps.Tests
             }
         }
 
+        /// <summary>Members in turn: methods without arguments, then fields or properties, private ones of base
+        /// classes too.</summary>
+        public static object Member(object value, params string[] members)
+        {
+            const BindingFlags all = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+            foreach (string member in members)
+            {
+                MethodInfo method = value.GetType().GetMethod(member, Type.EmptyTypes);
+                if (method != null) { value = method.Invoke(value, null); continue; }
+                object found = null;
+                bool known = false;
+                for (Type t = value.GetType(); !known && t != null; t = t.BaseType)
+                {
+                    FieldInfo f = t.GetField(member, all);
+                    PropertyInfo p = f == null ? t.GetProperty(member, all) : null;
+                    known = f != null || p != null;
+                    if (known) found = f != null ? f.GetValue(value) : p.GetValue(value);
+                }
+                if (!known) throw new MissingMemberException(value.GetType().Name, member);
+                value = found;
+            }
+            return value;
+        }
+
         /// <summary>A test's own step that loads a scene behind the lite gate.</summary>
         public static Action<Game> Load(string scene) { return game => game.LoadScene(scene); }
 

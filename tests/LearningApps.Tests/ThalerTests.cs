@@ -67,8 +67,8 @@ namespace LearningApps.Tests
             Action<PlayerRun.Game> setLimit = game =>
             {
                 object config = game.Call(game.Type("UnityEngine.Resources"), "Load", "App1/AchievementConfiguration", game.Type("Lorvatia.Configuration.AchievementConfiguration"));
-                var mappings = (System.Collections.IList)game.Type("Player.Kit").GetMethod("Get").MakeGenericMethod(typeof(object))
-                    .Invoke(null, new[] { ((System.Collections.IList)game.Call(config, "GetHareThalerAchievementConfigurations"))[1], "timeLimitsForHareThaler" });
+                var hares = (System.Collections.IList)PlayerRun.Member(config, "GetHareThalerAchievementConfigurations");
+                var mappings = (System.Collections.IList)PlayerRun.Member(hares[1], "timeLimitsForHareThaler");
                 game.Call(game.Type("Player.Kit"), "Set", mappings[0], "timeLimit", limit);
             };
             string[] lines = run.Run(ClockModuleTests.FromMenu(setLimit, "click EasyButton", "wait 3", "wait " + delay, ClockModuleTests.RightClock, ClockModuleTests.RightClock, "wait 8"));
