@@ -33,7 +33,10 @@ namespace UnityEngine
         public static int touchCount { get { return 0; } }
 
         /// <summary>Presses a key: down and held in the next frame, released in the frame after.</summary>
-        public static void Press(KeyCode key) { queued.Enqueue((key, true)); queued.Enqueue((key, false)); }
+        public static void Press(KeyCode key) { Hold(key, true); Hold(key, false); }
+
+        /// <summary>Holds a key down from the next frame on, or releases it there.</summary>
+        public static void Hold(KeyCode key, bool pressed) { queued.Enqueue((key, pressed)); }
 
         internal static void BeginFrame()
         {

@@ -61,14 +61,13 @@ namespace UnityGameBase.Core
                 return;
             }
             IsInTransition = true;
-            var next = new NextScene(sceneName);
-            if (SceneIsLoading != null) SceneIsLoading(next);
-            host.StartCoroutine(Transition(next));
+            host.StartCoroutine(Transition(new NextScene(sceneName)));
         }
 
         IEnumerator Transition(NextScene next)
         {
             yield return new WaitForSeconds(fadeDuration);
+            if (SceneIsLoading != null) SceneIsLoading(next);
             SceneManager.LoadScene(next.sceneName);
             yield return new WaitForSeconds(fadeDuration);
             IsInTransition = false;
