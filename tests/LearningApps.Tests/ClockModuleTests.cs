@@ -130,7 +130,7 @@ namespace LearningApps.Tests
         {
             using var run = new PlayerRun(App);
             string[] lines = run.Run(Module("SceneApp1Module3", "click EasyButton", "wait 2", "look", "wait 4", "look",
-                Hand("HourHand", 15), "wait 1", "look", "click FinishButton", "wait 3", "look"));
+                Hand("HourHand", 15), "wait 1", "look", "click FinishButton", "wait 3", "look", "drag MinuteHand 0 1"));
             string[][] looks = PlayerRun.Looks(lines);
             Assert.Contains("scene Module3TutorialScene", looks[0]);
             Assert.Contains("screens HeaderBarScreen Module3TutorialScreen", looks[0]);
@@ -151,6 +151,7 @@ namespace LearningApps.Tests
             string[] voice = lines.SkipWhile(l => l != "scene SceneApp1Module3").Skip(1).SkipWhile(l => l != "scene SceneApp1Module3").Where(l => l.StartsWith("audio Voice")).ToArray();
             Assert.Equal("audio Voice Module3_Intro_Easy", voice[0]);
             Assert.StartsWith("audio Voice Module3_CardValue_", voice[1]);
+            Assert.Contains("nothing to drag at MinuteHand", lines);
         }
 
         [Fact]
@@ -264,7 +265,7 @@ namespace LearningApps.Tests
         }
 
         [Fact]
-        public void Result_ComesAfterTheLastRound_AndIsSaved_CloseGoesToTheMenu_RepeatPlaysOn_ShopOpensTheShop()
+        public void Result_ComesAfterTheLastRound_AndIsSaved_CloseGoesToTheMenu_RepeatPlaysAFullGame_ShopOpensTheShop()
         {
             using var run = new PlayerRun(App);
             string[] first = run.Run(FromMenu("click EasyButton", "wait 3", RightClock, "look", RightClock, "look", "click ResultCloseButton", "wait 2", "look"));
@@ -278,10 +279,14 @@ namespace LearningApps.Tests
             Assert.Equal("Easy", saved.Descendants("Difficulty").Single().Value);
             Assert.Equal("1", saved.Descendants("CompletedGames").Single().Value);
 
-            string[] repeat = run.Run(FromMenu("click EasyButton", "wait 3", RightClock, RightClock, "click ResultRepeatButton", "wait 2", "look"));
-            string[] look = PlayerRun.Looks(repeat)[0];
-            Assert.Contains("screens HeaderBarScreen ScreenIngameModule", look);
-            Assert.Contains(look, l => l.StartsWith("ClockCard [Card_"));
+            Assert.DoesNotContain("analytics Module2:Cancel", first);
+
+            string[] repeat = run.Run(FromMenu("click EasyButton", "wait 3", RightClock, RightClock, "click ResultRepeatButton", "wait 2", "look", RightClock, "look", RightClock, "look"));
+            string[][] again = PlayerRun.Looks(repeat);
+            Assert.Contains("screens HeaderBarScreen ScreenIngameModule", again[0]);
+            Assert.Contains(again[0], l => l.StartsWith("ClockCard [Card_"));
+            Assert.DoesNotContain("ResultScreen", again[1][1]);
+            Assert.Contains("ResultScreen", again[2][1]);
             Assert.Contains("audio Voice Module2_Return", repeat.SkipWhile(l => l != "screen hide ResultScreen"));
 
             string[] shop = run.Run(FromMenu("click EasyButton", "wait 3", RightClock, RightClock, "click ResultShopButton", "wait 2"));
@@ -361,26 +366,21 @@ namespace LearningApps.Tests
         // Issue 6: the time limit and the pronunciation inside the modules
 
         [Fact]
-        public void TimeLimit_RunningOutInAModule_WarnsOnce_TheModuleGoesOn_TheLockComesWhenTheModuleEnds()
+        public void TimeLimit_RunningOutInAModule_WarnsOnce_TheModuleGoesOn_TheLockComesWhenTheGameEnds()
         {
             using var run = new PlayerRun(App);
-            string[] held = null;
             string[] lines = run.Run("wait 3", "click ParentalControlButton", AnswerGate, "click TimelimitTab", "drag TimeLimitSlider -59 0", "click ToggleTimeLimit",
                 "click BackButton", "wait 1", "click StartButton", "wait 2", "click ModuleEntry2", "wait 2", "click EasyButton", "wait 58", "look",
-                RightClock, "look", "click BackButton", "wait 2", "look", (Action<PlayerRun.Game>)(game =>
-                {
-                    var queue = (System.Collections.IEnumerable)PlayerRun.Member(game.Type("Lorvatia.GameManager").GetField("audioController").GetValue(null), "sceneTransitionAudioList");
-                    held = queue.Cast<object>().Select(voice => (string)PlayerRun.Member(voice, "AudioClip", "name")).ToArray();
-                }));
+                RightClock, "look", RightClock, "wait 2", "look");
             string[][] looks = PlayerRun.Looks(lines);
             Assert.Single(lines, "audio Voice AppLockDown_Delayed");
             Assert.Contains("audio Voice AppLockDown_Delayed", lines.Take(Before(lines, 0)));
             Assert.Contains("scene SceneApp1Module2", looks[1]);
             Assert.Contains("audio Voice Module_Generic_CorrectResult", lines.Take(Before(lines, 1)));
             Assert.DoesNotContain("Setting application into lockdown mode!", lines.Take(Before(lines, 1)));
-            Assert.Contains("Setting application into lockdown mode!", lines);
-            Assert.Contains("AppLockDown_ActivatedModuleEnd", held);
-            Assert.DoesNotContain(lines, l => l.StartsWith("audio Voice AppLockDown_Activated"));
+            string[] end = lines.SkipWhile(l => l != "screen show ResultScreen").ToArray();
+            Assert.Contains("Setting application into lockdown mode!", end);
+            Assert.Contains("audio Voice AppLockDown_ActivatedModuleEnd", end);
             Assert.Contains("scene MainMenu", looks[2]);
             Assert.Contains("      ParentalControlPasswordOverlay", looks[2]);
             Assert.DoesNotContain("        GateBackButton", looks[2]);

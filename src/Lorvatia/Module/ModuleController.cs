@@ -388,7 +388,7 @@ namespace Lorvatia.Module
 
         protected virtual void OnResultScreenRepeat()
         {
-            OnSelectDifficulty(LastDifficulty);
+            ResetModule(false);
         }
 
         protected void MistakeMadeInCurrentRound()

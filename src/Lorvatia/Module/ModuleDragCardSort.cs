@@ -313,9 +313,6 @@ namespace Lorvatia.Module
         protected override void HandleGameFinished()
         {
             base.HandleGameFinished();
-            // false returns to the module's opening state without showing difficulty selection
-            // again.
-            ResetModule(false);
         }
 
         protected List<List<int>> CalculateAllPossibleTasks()

@@ -286,7 +286,6 @@ namespace Lorvatia.Module {
 
 		protected override void HandleGameFinished() {
 			base.HandleGameFinished();
-			ResetModule(false);
 		}
 
 		/// <summary>

@@ -175,7 +175,6 @@ namespace Lorvatia.Module
 		protected override void HandleGameFinished()
 		{
 			base.HandleGameFinished ();
-			ResetModule (false);
 		}
 
 		protected void OnClockClicked(GameObject clockGameObject)
