@@ -104,6 +104,7 @@ namespace LearningApps.Tests
             string[] look = PlayerRun.Looks(lines)[0];
             int west = Array.IndexOf(look, "        WestGermanButton");
             Assert.Equal("          Highlight", look[west + 1]);
+            Assert.NotEqual("          Highlight", look[Array.IndexOf(look, "        EastGermanButton") + 1]);
             Assert.Contains("<audioPronounciation>WestGerman</audioPronounciation>", File.ReadAllText(run.SaveFile("App1SaveGame.xml")));
         }
 

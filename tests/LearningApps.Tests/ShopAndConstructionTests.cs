@@ -80,6 +80,7 @@ namespace LearningApps.Tests
                 "analytics Shop:Exit", "analytics Shop:Enter", "analytics Shop:Start", "audio Voice Shop_Return", "analytics Shop:Exit" },
                 lines.Where(l => l.StartsWith("audio Voice Shop") || l.StartsWith("analytics Shop:")).Select(l => l.StartsWith("analytics Shop:Exit") ? "analytics Shop:Exit" : l).ToArray());
             Assert.Contains(lines, l => l.StartsWith("analytics Shop:Exit 5."));
+            Assert.Single(lines, l => l.StartsWith("analytics ConstructionModule:Exit"));
             Assert.Contains("scene MainMenu", looks[3]);
             Assert.Contains("audio Voice Build_Intro_No_Pieces", lines);
         }

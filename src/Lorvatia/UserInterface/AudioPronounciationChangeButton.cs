@@ -47,9 +47,10 @@ namespace Lorvatia.UserInterface
 
       GameManager.TrackingController.TrackActivation(Tracking.TrackingEventPart.ParentalControl, Configuration.TabId.Clocks, audioPronounciation);
       EventAggregator.Instance.Publish<ChangeAudioPronunciationMessage>(new ChangeAudioPronunciationMessage(audioPronounciation));
-      // The highlight is set right away and does not wait for the message handler to save the
+      // The highlights are set right away and do not wait for the message handler to save the
       // value.
-      UpdateBackground(audioPronounciation);
+      foreach (AudioPronounciationChangeButton button in FindObjectsOfType<AudioPronounciationChangeButton>())
+        button.UpdateBackground(audioPronounciation);
     }
   }
 }

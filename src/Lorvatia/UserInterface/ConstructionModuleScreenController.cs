@@ -111,6 +111,7 @@ namespace Lorvatia.UserInterface
             {
                 GameManager.TrackingController.TrackAreaExit(TrackingEventPart.ConstructionModule, TrackingEventPart.INVALID, _playedSeconds);
                 _playedSeconds = 0f;
+                _currentMode = ConstructionModuleDisplayMode.INVALID;
             }
         }
 
