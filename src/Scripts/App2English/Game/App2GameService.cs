@@ -23,7 +23,9 @@ namespace Scripts.App2English.Game
             base.Awake();
             var saveGameService = ServiceLocator.Instance.Resolve<ISaveGameService>();
             var vocabularyRepository = new VocabularyRepository(Resources.Load<VocabularyDatabase>("App2/VocabularyDatabase"));
-            ServiceLocator.Instance.Register<IModuleService>(new ModuleService(new VocabularyService(vocabularyRepository, saveGameService), saveGameService));
+            var vocabularyService = new VocabularyService(vocabularyRepository, saveGameService);
+            ServiceLocator.Instance.Register<IVocabularyService>(vocabularyService);
+            ServiceLocator.Instance.Register<IModuleService>(new ModuleService(vocabularyService, saveGameService));
         }
     }
 }
