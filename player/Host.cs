@@ -61,14 +61,25 @@ namespace Player
             return true;
         }
 
-        /// <summary>An active object by name, or by a path of names ending in it.</summary>
+        /// <summary>An active object by name, or by a path of names ending in it; NAME#N is the N-th of them
+        /// in the order look prints them.</summary>
         public static GameObject Find(string name)
         {
-            string[] path = name.Split('/');
-            GameObject found = UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject)
-                .FirstOrDefault(go => Matches(go.transform, path));
+            int hash = name.LastIndexOf('#');
+            int n = hash < 0 ? 1 : int.Parse(name.Substring(hash + 1));
+            string[] path = (hash < 0 ? name : name.Substring(0, hash)).Split('/');
+            GameObject found = UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null).SelectMany(InLookOrder)
+                .Where(t => Matches(t, path)).Select(t => t.gameObject).ElementAtOrDefault(n - 1);
             if (found == null) throw new KeyNotFoundException("no active object " + name);
             return found;
+        }
+
+        static IEnumerable<Transform> InLookOrder(Transform t)
+        {
+            if (!t.gameObject.activeInHierarchy) yield break;
+            yield return t;
+            foreach (Transform child in t)
+                foreach (Transform shown in InLookOrder(child)) yield return shown;
         }
 
         static bool Matches(Transform t, string[] path)
