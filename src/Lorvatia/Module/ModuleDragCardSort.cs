@@ -310,11 +310,6 @@ namespace Lorvatia.Module
             BeginTimeTrackingForAchievement();
         }
 
-        protected override void HandleGameFinished()
-        {
-            base.HandleGameFinished();
-        }
-
         protected List<List<int>> CalculateAllPossibleTasks()
         {
             //Calculate n! / k! / (n-k)!

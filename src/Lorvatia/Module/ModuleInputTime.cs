@@ -284,10 +284,6 @@ namespace Lorvatia.Module {
 			BeginTimeTrackingForAchievement();
 		}
 
-		protected override void HandleGameFinished() {
-			base.HandleGameFinished();
-		}
-
 		/// <summary>
 		/// Starts at a random index and wraps around, returning the first card whose 12-hour time
 		/// differs from the clock. If every card matches, index 0 is used. An empty list would fail

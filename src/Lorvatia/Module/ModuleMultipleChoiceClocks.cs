@@ -171,12 +171,6 @@ namespace Lorvatia.Module
 			BeginTimeTrackingForAchievement ();
 		}
 
-
-		protected override void HandleGameFinished()
-		{
-			base.HandleGameFinished ();
-		}
-
 		protected void OnClockClicked(GameObject clockGameObject)
 		{
 			EvaluateResult (clockGameObject);
