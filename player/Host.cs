@@ -68,10 +68,15 @@ namespace Player
             int hash = name.LastIndexOf('#');
             int n = hash < 0 ? 1 : int.Parse(name.Substring(hash + 1));
             string[] path = (hash < 0 ? name : name.Substring(0, hash)).Split('/');
-            GameObject found = UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null).SelectMany(InLookOrder)
-                .Where(t => Matches(t, path)).Select(t => t.gameObject).ElementAtOrDefault(n - 1);
+            GameObject found = InLookOrder().Where(t => Matches(t, path)).Select(t => t.gameObject).ElementAtOrDefault(n - 1);
             if (found == null) throw new KeyNotFoundException("no active object " + name);
             return found;
+        }
+
+        /// <summary>The active objects, each root followed by its children in turn.</summary>
+        static IEnumerable<Transform> InLookOrder()
+        {
+            return UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null).SelectMany(InLookOrder);
         }
 
         static IEnumerable<Transform> InLookOrder(Transform t)
@@ -121,14 +126,15 @@ namespace Player
         {
             output.WriteLine("scene " + SceneManager.GetActiveScene().name);
             output.WriteLine("screens " + string.Join(" ", ScreenManager.Instance.GetScreens().Where(s => s.Value.gameObject.activeInHierarchy).Select(s => s.Key)));
-            foreach (Transform root in UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null))
-                Print(root, 0);
+            foreach (Transform t in InLookOrder())
+                Print(t);
             output.WriteLine("end look");
         }
 
-        void Print(Transform t, int depth)
+        void Print(Transform t)
         {
-            if (!t.gameObject.activeInHierarchy) return;
+            int depth = 0;
+            for (Transform parent = t.parent; parent != null; parent = parent.parent) depth++;
             var parts = new List<string> { new string(' ', depth * 2) + t.gameObject.name };
             foreach (Component c in t.gameObject.GetComponents<Component>())
             {
@@ -144,7 +150,6 @@ namespace Player
                 }
             }
             output.WriteLine(string.Join(" ", parts));
-            foreach (Transform child in t) Print(child, depth + 1);
         }
     }
 }
