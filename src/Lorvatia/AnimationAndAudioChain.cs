@@ -121,9 +121,11 @@ namespace Lorvatia
             // or finish
             else if (onChainFinishedCallback != null)
             {
-                // The callback is cleared after use, so a late event cannot fire it twice.
-                onChainFinishedCallback();
+                // The callback is cleared before use, so a late event cannot fire it twice
+                // and a chain it starts keeps its own callback.
+                OnChainFinished callback = onChainFinishedCallback;
                 onChainFinishedCallback = null;
+                callback();
             }
         }
     }

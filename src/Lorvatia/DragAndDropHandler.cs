@@ -171,9 +171,9 @@ namespace Lorvatia
       else
       {
         // set z value to back to reset layer sorting
-        var pos = draggedObject.gameObject.transform.position;
+        var pos = gameObject.transform.position;
         pos.z = 0f;
-        draggedObject.gameObject.transform.position = pos;
+        gameObject.transform.position = pos;
       }
       // The state is cleared before OnStopDragging, so listeners already see no dragged object.
       draggedObject = null;

@@ -73,6 +73,10 @@ namespace Lorvatia {
 					}
 				}
 			}
+
+			if(OnStopDragging != null) {
+				OnStopDragging(this.gameObject);
+			}
 		}
 
 

@@ -55,6 +55,7 @@ namespace Lorvatia
         }
         public ShopScrollView ShopScrollView { get; set; }
         protected float tweenDuration = 0.5f;
+        protected Vector2? unscaledImageSize;
 
         public delegate void InventoryUIElementEvent(InventoryUIElement element);
         public static event InventoryUIElementEvent OnClickedElement;
@@ -90,14 +91,15 @@ namespace Lorvatia
             }
 
             elementImage.sprite = ShopItem.ElementSprite;
-            // Scales the current sizeDelta rather than a base size, so assigning another item to
-            // the same element compounds the scaling; a factor of 2 applied twice gives 4 times
-            // the size.
+            // Scales the size the image had before its first item, so assigning another item to
+            // the same element does not compound the scaling.
             float scale = InventoryCustomSpriteScale.GetScalingForSprite(ShopItem.ElementSprite);
             RectTransform rt = elementImage.GetComponent<RectTransform>();
             if (rt != null)
             {
-                Vector2 size = rt.sizeDelta;
+                if (unscaledImageSize == null)
+                    unscaledImageSize = rt.sizeDelta;
+                Vector2 size = unscaledImageSize.Value;
                 size *= scale;
                 rt.sizeDelta = size;
             }

@@ -217,10 +217,10 @@ namespace Lorvatia.Audio
 					if (callbacksOnFinishedPlaying.ContainsKey(audioSource))
 					{
 						OnAudioFinishedPlaying callbackFromPreviousCall = callbacksOnFinishedPlaying[audioSource];
-						// The old callback runs before the new one is stored, so if it starts
-						// another clip that clip's callback is overwritten here.
-						callbackFromPreviousCall();
+						// The new callback is stored before the old one runs, so a clip the old
+						// one starts neither calls it again nor loses its own callback.
 						callbacksOnFinishedPlaying[audioSource] = callbackOnFinishedPlaying;
+						callbackFromPreviousCall();
 					}
 					else
 					{
@@ -311,34 +311,33 @@ namespace Lorvatia.Audio
 			// play all audio files which were queued for playing during the transition one after the other
 			while (sceneTransitionAudioList.Count > 0)
 			{
+				// The clip is held, so a queue that a callback or a scene load empties or refills
+				// meanwhile is not read again.
+				AudioPlaybackData playbackData = sceneTransitionAudioList[0];
 				try
 				{
 					// afterTransition=true keeps PlayAudioClip from clearing the queue being
 					// walked.
-					PlayAudioClip(sceneTransitionAudioList[0].AudioClip, sceneTransitionAudioList[0].Volume, AudioCategory.Voice, sceneTransitionAudioList[0].CallbackOnFinishedPlaying, sceneTransitionAudioList[0].IgnoreExistingCallbacks, true);
-					Debug.Log("PlayAfterTransition: Play audio clip"+ sceneTransitionAudioList [0].AudioClip.name);
+					PlayAudioClip(playbackData.AudioClip, playbackData.Volume, AudioCategory.Voice, playbackData.CallbackOnFinishedPlaying, playbackData.IgnoreExistingCallbacks, true);
+					Debug.Log("PlayAfterTransition: Play audio clip"+ playbackData.AudioClip.name);
 				}
 				catch(System.ArgumentOutOfRangeException e)
 				{
-					Debug.LogError("PlayAfterTransition: Error (ArgumentOutOfRangeException) while trying to play first audio clip " + sceneTransitionAudioList [0].AudioClip.name + "  : "+ e.Message);
+					Debug.LogError("PlayAfterTransition: Error (ArgumentOutOfRangeException) while trying to play first audio clip " + playbackData.AudioClip.name + "  : "+ e.Message);
 				}
 				catch (System.Exception e)
 				{
 					Debug.LogError("PlayAfterTransition: Error while trying to play first audio clip" + e.Message);
 				}
-				// If the queue was cleared during the wait by a scene load or a direct voice clip,
-				// this read happens before the wait and is safe; only the removal below is
-				// guarded.
-				yield return new WaitForSeconds (sceneTransitionAudioList [0].AudioClip.length);
+				yield return new WaitForSeconds (playbackData.AudioClip.length);
 				
 				try
 				{
-					// only remove the clip while the list is still populated (a new file may be queued for playback while one is still playing)
-					if(sceneTransitionAudioList.Count > 0)
-					{
-						sceneTransitionAudioList.RemoveAt(0);
-						Debug.Log("PlayAfterTransition: Played and removed first audio clip");
-					}
+					// Only the played clip is removed. If the queue was cleared meanwhile by a scene
+					// load or a direct voice clip, this replay ends; a new queue has its own.
+					if(!sceneTransitionAudioList.Remove(playbackData))
+						yield break;
+					Debug.Log("PlayAfterTransition: Played and removed first audio clip");
 				}
 				catch(System.ArgumentOutOfRangeException e)
 				{

@@ -30,9 +30,9 @@ namespace Lorvatia.Configuration
 		public int GetMinutes()
 		{
 			int hour = GetHour ();
-			// The fraction becomes minutes, e.g. 9.25 gives 15; the floor can lose a minute from
-			// float rounding.
-			int min = Mathf.FloorToInt ((timeValue - hour) * 60);
+			// The fraction becomes minutes, e.g. 9.25 gives 15; rounding keeps float error from
+			// losing a minute.
+			int min = Mathf.RoundToInt ((timeValue - hour) * 60);
 
 			return min;
 		}

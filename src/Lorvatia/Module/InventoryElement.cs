@@ -137,9 +137,9 @@ namespace Lorvatia.Module {
 		}
 
 		public void CancelPositioningTween() {
+			// Completing, not dropping, the tween lets its handler still destroy a returned piece.
 			if(tween != null) {
-				tween.pause();
-				tween.destroy();
+				tween.complete();
 			}
 		}
 
@@ -157,7 +157,7 @@ namespace Lorvatia.Module {
 			// A piece already placed on the grid is left alone; only the unplaced card instance is
 			// replaced.
 			if(constructElementGameObject != null && !constructElement.IsPlacedOnGrid()) {
-				Go.killAllTweensWithTarget(constructElementGameObject);
+				Go.killAllTweensWithTarget(constructElementGameObject.transform);
 				GameObject.Destroy(constructElementGameObject);
 			}
 

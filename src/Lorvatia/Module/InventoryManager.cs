@@ -34,10 +34,11 @@ namespace Lorvatia.Module {
 				
 				if(constructElementPrefabMappings.ContainsKey(constructElement.GetId())) {
 					Debug.LogError("Id already exist: " + constructElement.GetId());
+					// The first prefab with an id keeps it; the duplicate is skipped.
+					GameObject.Destroy(tempGameObject);
+					continue;
 				}
 
-				// After a duplicate id is logged, Add throws, so that prefab and all later ones
-				// stay unmapped.
 				constructElementPrefabMappings.Add(constructElement.GetId(), constructElementPrefab);
 				GameObject.Destroy(tempGameObject);
 			}

@@ -258,9 +258,8 @@ namespace Lorvatia.Module
 				InventoryElement tempElement = InstantiateInventoryElement();
 				
 				Vector3 position = Vector3.zero;
-				// Steps use size.y while the scroll bounds use size.x. The two agree only for
-				// square elements.
-				position.x = (i-numberOfHiddenElements) * (xSpacing + (sizeOfInventoryElements.y / 2.0f));
+				// Steps use size.x, as the scroll bounds do.
+				position.x = (i-numberOfHiddenElements) * (xSpacing + (sizeOfInventoryElements.x / 2.0f));
 				position.y = yOffset;
 				position.z = zValue;
 				

@@ -116,9 +116,8 @@ namespace Lorvatia.Module
 		public static bool IsPointOnGrid(Vector3 point)
 		{
 			bool onGrid = false;
-			// Bounds are inclusive, so a point exactly on the max edge floors to index gridWidth
-			// or gridHeight, one past the last cell.
-			if (point.x >= minGridPoint.x && point.x <= maxGridPoint.x && point.y >= minGridPoint.y && point.y <= maxGridPoint.y)
+			// The max edges are excluded, so a point on the grid always floors to a cell index.
+			if (point.x >= minGridPoint.x && point.x < maxGridPoint.x && point.y >= minGridPoint.y && point.y < maxGridPoint.y)
 			{
 				onGrid = true;
 			}

@@ -257,8 +257,8 @@ namespace Lorvatia.Module
             GameManager.ResetModule();
             RoundCounter = 0;
             RoundConfiguration = null;
-            // Remembers the difficulty just played so that repeating from the result screen can
-            // restart with it after Difficulty is cleared below.
+            // Remembers the difficulty just played in the module state, before Difficulty may be
+            // cleared below.
             LastDifficulty = Difficulty;
 
             if (showDifficultySelection)

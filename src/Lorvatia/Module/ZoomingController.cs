@@ -55,8 +55,13 @@ namespace Lorvatia.Module
             ZoomTweenConfig.scale(ZoomedInObject.transform.localScale);
             ZoomTweenConfig.onCompleteHandler += HandleZoomComplete;
 
-            // Registers with a static click event; no unsubscribe is shown here.
+            // Registers with a static click event; OnDestroy unsubscribes.
             ClickHandler.OnClick += OnObjectClicked;
+        }
+
+        protected virtual void OnDestroy()
+        {
+            ClickHandler.OnClick -= OnObjectClicked;
         }
 
         public virtual void ShowZoom(GameObject clickedObject)
@@ -103,10 +108,12 @@ namespace Lorvatia.Module
                 Go.to(ZoomedInObject.transform, TweenZoomDuration, ZoomTweenConfig);
             }
             // Zooming stays true until the tween completes; with DoZoomTween off no tween runs, so
-            // it stays true and clicks never hide the zoom.
+            // the zoom completes at once.
             Zooming = true;
             if (OnZoomingIn != null)
                 OnZoomingIn();
+            if (!DoZoomTween)
+                HandleZoomComplete(null);
         }
 
         protected virtual void HandleZoomComplete(AbstractGoTween tween)

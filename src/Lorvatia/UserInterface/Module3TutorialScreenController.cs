@@ -60,8 +60,9 @@ namespace Lorvatia.UserInterface
             Debug.Log("GoToBaseState");
             var showNumbers = true;
 
-            Difficulty difficulty = GameManager.moduleStates[ModuleConfigId.Module3].Difficulty;
-            if (difficulty == Difficulty.Easy)
+            // Without a saved state for this module the numbers stay shown.
+            ModuleState state;
+            if (GameManager.moduleStates.TryGetValue(ModuleConfigId.Module3, out state) && state.Difficulty == Difficulty.Easy)
                 showNumbers = false;
 
             foreach (GameObject number in numberObjects)

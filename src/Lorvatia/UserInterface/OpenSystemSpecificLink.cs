@@ -8,11 +8,15 @@ namespace Lorvatia.UserInterface
         [SerializeField] protected string iosUrl = string.Empty;
         
         /// <summary>
-        /// Always opens androidUrl on every platform; iosUrl is not read.
+        /// Opens iosUrl on iOS and androidUrl on every other platform.
         /// </summary>
         public void OpenSpecificUrl()
         {
+#if UNITY_IOS
+            Application.OpenURL(iosUrl);
+#else
             Application.OpenURL(androidUrl);
+#endif
         }
     }
 }

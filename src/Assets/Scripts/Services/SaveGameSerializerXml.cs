@@ -29,8 +29,14 @@ namespace Assets.Scripts.Services
         {
             var formatter = new XmlSerializer(typeof(T), new Type[] { });
             var streamWriter = new StreamWriter(filePath);
-            formatter.Serialize(streamWriter, saveGame);
-            streamWriter.Close();
+            try
+            {
+                formatter.Serialize(streamWriter, saveGame);
+            }
+            finally
+            {
+                streamWriter.Close();
+            }
         }
 
         /// <summary>
