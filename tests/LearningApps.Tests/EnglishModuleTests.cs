@@ -79,8 +79,12 @@ namespace LearningApps.Tests
         public void FindItems_EachTapZoomsTheThingWithItsWordAndClip_AllFoundLoadsChooseImage()
         {
             using var run = new PlayerRun("App2English");
-            string[] lines = run.Run(ToKitchen.Concat(new object[] { "click EasyButton", "wait 2", "look", FindAll, "wait 4", "look" }).ToArray());
+            int zoomClickHandlers = -1;
+            Action<PlayerRun.Game> countZoomClickHandlers = game => zoomClickHandlers = ((Delegate)game.Type("Lorvatia.ClickHandler").GetField("OnClick", BindingFlags.NonPublic | BindingFlags.Static)
+                .GetValue(null))?.GetInvocationList().Count(d => d.Target.GetType().Name == "ZoomingController") ?? 0;
+            string[] lines = run.Run(ToKitchen.Concat(new object[] { "click EasyButton", "wait 2", "look", FindAll, "wait 4", "look", countZoomClickHandlers }).ToArray());
             string[][] looks = PlayerRun.Looks(lines);
+            Assert.Equal(0, zoomClickHandlers);
             Assert.Contains("analytics TopicKitchen:Enter", lines);
             Assert.Contains("audio Voice Topicarea2_IntroDifficulty", lines);
             Assert.Contains("audio Voice Module1_FirstTime_Topic_Food", lines);
