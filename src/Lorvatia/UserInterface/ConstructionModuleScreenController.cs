@@ -70,8 +70,7 @@ namespace Lorvatia.UserInterface
 
         protected UserInterface.ConstructionModuleScreen GetMyScreen()
         {
-            UserInterface.ConstructionModuleScreen screen = ScreenManager.Instance.GetScreen<ConstructionModuleScreen>("ScreenConstructionModule");
-            return screen;
+            return ScreenManager.Instance.GetScreen<ConstructionModuleScreen>("ScreenConstructionModule");
         }
 
 		protected void GoToBack()

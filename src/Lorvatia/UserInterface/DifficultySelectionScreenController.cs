@@ -22,8 +22,7 @@ namespace Lorvatia.UserInterface
 
         protected DifficultySelectionScreen GetMyScreen()
         {
-            DifficultySelectionScreen screen = UnityGameBase.Core.XUI.ScreenManager.Instance.GetScreen<DifficultySelectionScreen>("ScreenDifficultySelection");
-            return screen;
+            return UnityGameBase.Core.XUI.ScreenManager.Instance.GetScreen<DifficultySelectionScreen>("ScreenDifficultySelection");
         }
 
         public void SelectDifficulty(Difficulty difficulty)

@@ -12,8 +12,7 @@ namespace Lorvatia.UserInterface
 
         protected FullVersionOverlay GetMyScreen()
         {
-            FullVersionOverlay screen = ScreenManager.Instance.GetScreen<FullVersionOverlay>("FullVersionOverlay");
-            return screen;
+            return ScreenManager.Instance.GetScreen<FullVersionOverlay>("FullVersionOverlay");
         }
 
         /// <summary>

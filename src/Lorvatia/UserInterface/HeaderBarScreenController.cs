@@ -57,8 +57,7 @@ namespace Lorvatia.UserInterface
 
         protected HeaderBarScreen GetMyScreen()
         {
-            HeaderBarScreen screen = ScreenManager.Instance.GetScreen<HeaderBarScreen>("HeaderBarScreen");
-            return screen;
+            return ScreenManager.Instance.GetScreen<HeaderBarScreen>("HeaderBarScreen");
         }
 
         /// <summary>

@@ -30,8 +30,7 @@ namespace Lorvatia.UserInterface
 
         private IngameModuleScreen GetMyScreen()
         {
-            IngameModuleScreen screen = ScreenManager.Instance.GetScreen<IngameModuleScreen>("ScreenIngameModule");
-            return screen;
+            return ScreenManager.Instance.GetScreen<IngameModuleScreen>("ScreenIngameModule");
         }
 
         public void GoToBack()

@@ -65,8 +65,7 @@ namespace Lorvatia.UserInterface
 
         private LegalInformationScreen GetMyScreen()
         {
-            var screen = UnityGameBase.Core.XUI.ScreenManager.Instance.GetScreen<LegalInformationScreen>("LegalInformationScreen");
-            return screen;
+            return UnityGameBase.Core.XUI.ScreenManager.Instance.GetScreen<LegalInformationScreen>("LegalInformationScreen");
         }
 
         /// <summary>

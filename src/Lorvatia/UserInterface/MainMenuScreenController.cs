@@ -99,9 +99,7 @@ namespace Lorvatia.UserInterface
 
         private MainMenuScreen GetMyScreen()
         {
-            var screen = ScreenManager.Instance.GetScreen<MainMenuScreen>("MainMenu");
-            
-            return screen;
+            return ScreenManager.Instance.GetScreen<MainMenuScreen>("MainMenu");
         }
 
         public void GoToBack()
@@ -236,7 +234,7 @@ namespace Lorvatia.UserInterface
         {
             while(!HasBackgroundAnimator())
             {
-                GetAnimator();
+                GetBackgroundAnimator();
                 yield return null;
             }
         }
@@ -259,7 +257,7 @@ namespace Lorvatia.UserInterface
             }
         }
 
-        private Animator GetAnimator()
+        private Animator GetBackgroundAnimator()
         {
             // Outside the main menu scene there is no background object, so the search returns
             // null.

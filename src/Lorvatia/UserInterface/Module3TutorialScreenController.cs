@@ -97,8 +97,7 @@ namespace Lorvatia.UserInterface
 
         private Module3TutorialScreen GetMyScreen()
         {
-            var screen = UnityGameBase.Core.XUI.ScreenManager.Instance.GetScreen<Module3TutorialScreen>("Module3TutorialScreen");
-            return screen;
+            return UnityGameBase.Core.XUI.ScreenManager.Instance.GetScreen<Module3TutorialScreen>("Module3TutorialScreen");
         }
 
         private void OnEnable()

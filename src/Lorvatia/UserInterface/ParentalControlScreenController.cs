@@ -86,8 +86,7 @@ namespace Lorvatia.UserInterface {
     }
 
     private ParentalControlScreen GetMyScreen() {
-      ParentalControlScreen screen = UnityGameBase.Core.XUI.ScreenManager.Instance.GetScreen<ParentalControlScreen>("ParentalControlScreen");
-      return screen;
+      return UnityGameBase.Core.XUI.ScreenManager.Instance.GetScreen<ParentalControlScreen>("ParentalControlScreen");
     }
 
     public void HandleMessage( GoBackMessage message ) {

@@ -32,8 +32,7 @@ namespace Lorvatia.UserInterface {
     }
 
     private RatingScreen GetMyScreen() {
-      RatingScreen screen = UnityGameBase.Core.XUI.ScreenManager.Instance.GetScreen<RatingScreen>("RatingScreen");
-      return screen;
+      return UnityGameBase.Core.XUI.ScreenManager.Instance.GetScreen<RatingScreen>("RatingScreen");
     }
 
     protected string GetAppStoreURL() {

@@ -225,8 +225,7 @@ namespace Lorvatia.UserInterface {
     }
 
     protected ResultScreen GetMyScreen() {
-      ResultScreen screen = UnityGameBase.Core.XUI.ScreenManager.Instance.GetScreen<ResultScreen>("ResultScreen");
-      return screen;
+      return UnityGameBase.Core.XUI.ScreenManager.Instance.GetScreen<ResultScreen>("ResultScreen");
     }
 
     public void ClickedClose( ) {

@@ -105,8 +105,7 @@ namespace Lorvatia.UserInterface
 
         protected ShopScreen GetMyScreen()
         {
-            var screen = ScreenManager.Instance.GetScreen<ShopScreen>("ShopScreen");
-            return screen;
+            return ScreenManager.Instance.GetScreen<ShopScreen>("ShopScreen");
         }
 
         #endregion

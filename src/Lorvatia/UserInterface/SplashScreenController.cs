@@ -15,8 +15,7 @@ namespace Lorvatia.UserInterface
 
         private SplashScreen GetMyScreen()
         {
-            var screen = ScreenManager.Instance.GetScreen<SplashScreen>("SplashScreen");
-            return screen;
+            return ScreenManager.Instance.GetScreen<SplashScreen>("SplashScreen");
         }
     }
 }
