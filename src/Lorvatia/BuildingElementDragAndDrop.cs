@@ -29,8 +29,8 @@ namespace Lorvatia
             position.x += ModuleConstruction.GetCellWidth()/2.0f;
             position.y += ModuleConstruction.GetCellHeight()/2.0f;
 
-            Cell c = ModuleConstruction.GetCellAtPoint(position);
-            if (c == null)
+            Cell cell = ModuleConstruction.GetCellAtPoint(position);
+            if (cell == null)
             {
                 // Building is not dropped onto a valid cell in the construction grid -> reset position
                 ReturnToOrigin(true);
@@ -41,9 +41,9 @@ namespace Lorvatia
                 buildingElement.RemovedFromGrid();
 
                 // double-check for valid grid position
-                if (buildingElement.AreRequirementsFulfilledForCell(c))
+                if (buildingElement.AreRequirementsFulfilledForCell(cell))
                 {
-                    buildingElement.MoveToCell(c);
+                    buildingElement.MoveToCell(cell);
                     boxCollider.enabled = true;
                 }
                 else
@@ -54,16 +54,16 @@ namespace Lorvatia
                     // If the dropped cell fails, the same column is searched downward from y - 1
                     // and the first fitting cell is used. If none fits, the building returns to
                     // its origin.
-                    for (int y = c.y - 1; y >= 0; y--)
+                    for (int y = cell.y - 1; y >= 0; y--)
                     {
-                        Cell nC = GameManager.GetCell(c.x, y);
-                        if (nC == null)
+                        Cell candidateCell = GameManager.GetCell(cell.x, y);
+                        if (candidateCell == null)
                             break;
 
                         // fit?
-                        if (buildingElement.AreRequirementsFulfilledForCell(nC))
+                        if (buildingElement.AreRequirementsFulfilledForCell(candidateCell))
                         {
-                            buildingElement.MoveToCell(nC);
+                            buildingElement.MoveToCell(candidateCell);
                             boxCollider.enabled = true;
                             placed = true;
                             break;

@@ -104,7 +104,7 @@ namespace Lorvatia
         var tweenConfig = new GoTweenConfig().position(newPosition, false);
         if (updateOrigin)
           tweenConfig.onCompleteHandler = t => { UpdateOrigin(); };
-        Go.to((Transform)gameObject.transform, tweenPositionDuration, tweenConfig);
+        Go.to(gameObject.transform, tweenPositionDuration, tweenConfig);
       }
       else
       {
@@ -151,7 +151,7 @@ namespace Lorvatia
     {
       if (draggedObject != null)
       {
-        var newPos = Camera.main.ScreenToWorldPoint((Vector3)eventData.position);
+        var newPos = Camera.main.ScreenToWorldPoint(eventData.position);
         // Keeps the raised z while the pointer position is converted to world space.
         newPos.z = draggedObject.transform.position.z;
         draggedObject.transform.position = newPos;

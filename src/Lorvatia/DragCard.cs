@@ -63,12 +63,12 @@ namespace Lorvatia
             // value plays no audio.
             if (specialConfiguration.GetSortValue() != -1.0f)
             {
-                ITimeValuesAudioController timeQuestionController = GameManager.audioController as ITimeValuesAudioController;
+                ITimeValuesAudioController timeAudioController = GameManager.audioController as ITimeValuesAudioController;
                 // Only audio controllers that implement ITimeValuesAudioController can speak the
                 // value; with any other controller nothing plays.
-                if (timeQuestionController != null)
+                if (timeAudioController != null)
                 {
-                    timeQuestionController.PlayAudioForTimeValue(specialConfiguration.GetSortValue(), false, AudioCategory.Voice, null, ignoreExisitingCallbacks);
+                    timeAudioController.PlayAudioForTimeValue(specialConfiguration.GetSortValue(), false, AudioCategory.Voice, null, ignoreExisitingCallbacks);
                 }
             }
         }

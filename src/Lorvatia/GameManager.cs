@@ -530,17 +530,17 @@ namespace Lorvatia
         }
 
         /// <summary>
-        /// The name says seconds, but the value is whole minutes, floored: 119 seconds gives 1. A
+        /// The value is whole minutes, floored: 119 seconds gives 1. A
         /// negative time gives -1.
         /// </summary>
         public static float GetTimeLeftUntilAppLockDownInMinutes()
         {
-            int leftSeconds = Mathf.FloorToInt(timeLeftUntilAppLockDown / 60f);
-            if(leftSeconds < 0)
+            int leftMinutes = Mathf.FloorToInt(timeLeftUntilAppLockDown / 60f);
+            if(leftMinutes < 0)
             {
-                leftSeconds = -1;
+                leftMinutes = -1;
             }
-            return leftSeconds;
+            return leftMinutes;
         }
 
         /// <summary>
@@ -599,9 +599,9 @@ namespace Lorvatia
         {
             if(gObj != null)
             {
-                for(int childs = (gObj.transform.childCount - 1); childs >= 0; --childs)
+                for(int childIndex = (gObj.transform.childCount - 1); childIndex >= 0; --childIndex)
                 {
-                    Destroy(gObj.transform.GetChild(childs).gameObject);
+                    Destroy(gObj.transform.GetChild(childIndex).gameObject);
                 }
                 gObj.transform.DetachChildren();
             }
@@ -616,8 +616,7 @@ namespace Lorvatia
         /// </summary>
         public static Cell GetCell(int x, int y)
         {            
-            var _saveGameService = ServiceLocator.Instance.Resolve<ISaveGameService>();
-            SaveGameBase saveGame = _saveGameService.Get<SaveGameBase>();
+            SaveGameBase saveGame = ServiceLocator.Instance.Resolve<ISaveGameService>().Get<SaveGameBase>();
             Cell target = null;
             foreach(Cell cell in saveGame.grid.cells)
             {

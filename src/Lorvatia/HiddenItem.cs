@@ -71,7 +71,7 @@ namespace Lorvatia
             }
         }
 
-        private void HandleShineComplete(AbstractGoTween go)
+        private void HandleShineComplete(AbstractGoTween tween)
         {
             Go.removeTween(_tween);
 

@@ -118,9 +118,9 @@ namespace Lorvatia
             return magnetizedObject;
         }
 
-        public void SetMagnetizedObject(GameObject obj)
+        public void SetMagnetizedObject(GameObject newMagnetizedObject)
         {
-            this.magnetizedObject = obj;
+            this.magnetizedObject = newMagnetizedObject;
         }
 
         public void ResetMagnetizedObject()

@@ -24,8 +24,8 @@ namespace Lorvatia {
 			IViewService viewService = ServiceLocator.Instance.Resolve<IViewService>();
 			viewService.UpdateHeaderBarElements(this);
 
-			Module3TutorialScreen script = ScreenManager.Instance.GetScreen<Module3TutorialScreen>("Module3TutorialScreen");
-			script.Show(() => {
+			Module3TutorialScreen tutorialScreen = ScreenManager.Instance.GetScreen<Module3TutorialScreen>("Module3TutorialScreen");
+			tutorialScreen.Show(() => {
 				Debug.Log("Go to module 3 tutorial.");
 			});
 			// Stays true until GoToBack clears it, so only the header back button restores

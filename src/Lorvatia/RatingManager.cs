@@ -19,9 +19,7 @@ namespace Lorvatia
         /// </summary>
         public bool ShouldScreenBeShown()
         {
-            bool shouldShow = false;
-
-            return shouldShow;
+            return false;
         }
     }
 }

@@ -70,10 +70,10 @@ namespace Lorvatia
         {
             for (int i = 1; i < 5; ++i)
             {
-                var c1 = new ThalerMapping();
-                c1.thaler = (AchievementThaler) i;
-                c1.amount = UnityEngine.Random.Range(0, 9);
-                thalerAmountsForAchievements.Add(c1);
+                var mapping = new ThalerMapping();
+                mapping.thaler = (AchievementThaler) i;
+                mapping.amount = UnityEngine.Random.Range(0, 9);
+                thalerAmountsForAchievements.Add(mapping);
             }
 
             modulesCompletedForAchievements = UnityEngine.Random.Range(0, 7);
@@ -154,19 +154,19 @@ namespace Lorvatia
         public void SetGameCompletedInDifficulty(Difficulty difficulty)
         {
             Debug.Log("SetGameCompletedInDifficulty " + difficulty);
-            bool thalerExists = false;
+            bool difficultyExists = false;
             foreach (var mapping in gamesCompletedPerDifficulty)
             {
                 if (mapping.Difficulty == difficulty)
                 {
                     Debug.Log("_mapping.Difficulty (" + mapping.Difficulty + ") == " + difficulty);
                     mapping.CompletedGames += 1;
-                    thalerExists = true;
+                    difficultyExists = true;
                     break;
                 }
             }
 
-            if (thalerExists == false)
+            if (difficultyExists == false)
             {
                 var mapping = new DifficultyCompletionsMapping
                 {
@@ -318,7 +318,7 @@ namespace Lorvatia
         /// </summary>
         public List<ConstructElementAmount> GetInventoryForConstructionModule()
         {
-            var holdingGrid = new List<ConstructElementAmount>();
+            var moduleInventory = new List<ConstructElementAmount>();
             foreach (var holdingCE in inventory)
             {
                 if (holdingCE.amount <= 0)
@@ -353,10 +353,10 @@ namespace Lorvatia
 
                 // Entries reduced to 0 are still returned; only entries already at 0 or with
                 // negative ids are skipped.
-                holdingGrid.Add(toAdd);
+                moduleInventory.Add(toAdd);
             }
 
-            return holdingGrid;
+            return moduleInventory;
         }
 
         public int GetNumberOfBuildingsOnGrid()

@@ -32,9 +32,8 @@ namespace Lorvatia
         public void SetTimeByFloat(float time)
         {
             int hourValue = Mathf.FloorToInt(time);
-            float hourAsFloat = hourValue;
             // For example, 15.5 gives hour 15 and minute 30, and 9.25 gives 9:15.
-            int minuteValue = Mathf.RoundToInt((time - hourAsFloat) * 60);
+            int minuteValue = Mathf.RoundToInt((time - hourValue) * 60);
             SetTimeByHourAndMinutes(hourValue, minuteValue);
         }
 

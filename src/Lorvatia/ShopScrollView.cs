@@ -66,7 +66,7 @@ namespace Lorvatia
                 if (shopItem.ElementType == shownElementType)
                 {
                     scrollItemsCount++;
-                    GameObject prefabInstance = Instantiate(inventoryElementPrefab) as GameObject;
+                    GameObject prefabInstance = Instantiate(inventoryElementPrefab);
                     prefabInstance.transform.SetParent(container.transform);
                     prefabInstance.transform.localScale = Vector3.one;
                     InventoryUIElement inventoryUIElement = prefabInstance.GetComponent<InventoryUIElement>();

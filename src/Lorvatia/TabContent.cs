@@ -28,8 +28,7 @@ namespace Lorvatia
 
         protected void OnShowTab(TabId id)
         {
-            var contentID = _configurationService.GetConentForTab(id);
-            gameObject.SetActive(contentID == contentId);
+            gameObject.SetActive(_configurationService.GetConentForTab(id) == contentId);
         }
     }
 }
