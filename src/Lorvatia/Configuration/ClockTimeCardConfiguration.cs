@@ -32,9 +32,7 @@ namespace Lorvatia.Configuration
 			int hour = GetHour ();
 			// The fraction becomes minutes, e.g. 9.25 gives 15; rounding keeps float error from
 			// losing a minute.
-			int min = Mathf.RoundToInt ((timeValue - hour) * 60);
-
-			return min;
+			return Mathf.RoundToInt ((timeValue - hour) * 60);
 		}
 
 		public float GetTimeValue()

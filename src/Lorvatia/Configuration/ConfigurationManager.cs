@@ -48,14 +48,14 @@ namespace Lorvatia.Configuration
 
         /// <summary>
         /// Both arrays must line up index by index, and configArray must be at least as long as
-        /// configId. A later duplicate id overwrites an earlier one, and a failed load stores null.
+        /// configIds. A later duplicate id overwrites an earlier one, and a failed load stores null.
         /// </summary>
-        private void LoadConfig(ModuleConfigId[] configId, string[] path)
+        private void LoadConfig(ModuleConfigId[] configIds, string[] paths)
         {
-            for(int i = 0; i < configId.Length; i++)
+            for(int i = 0; i < configIds.Length; i++)
             {
-                ModuleConfiguration config = Resources.Load<ModuleConfiguration>(path[i]);
-                configDict[configId[i]] = config;
+                ModuleConfiguration config = Resources.Load<ModuleConfiguration>(paths[i]);
+                configDict[configIds[i]] = config;
             }
             isReady = true;
         }
@@ -64,17 +64,17 @@ namespace Lorvatia.Configuration
         /// Waits each frame until the asset is non-null, so a path that never resolves waits
         /// forever.
         /// </summary>
-        private IEnumerator LoadConfigAsync(ModuleConfigId[] configId, string[] path)
+        private IEnumerator LoadConfigAsync(ModuleConfigId[] configIds, string[] paths)
         {
-            for(int i = 0; i < configId.Length; i++)
+            for(int i = 0; i < configIds.Length; i++)
             {
-                ResourceRequest rq = Resources.LoadAsync<ModuleConfiguration>(path[i]);
+                ResourceRequest rq = Resources.LoadAsync<ModuleConfiguration>(paths[i]);
                 while(!rq.isDone || rq.asset == null)
                 {
-                    Debug.Log(configId.ToString());
+                    Debug.Log(configIds.ToString());
                     yield return null;
                 }
-                configDict[configId[i]] = (ModuleConfiguration) rq.asset;
+                configDict[configIds[i]] = (ModuleConfiguration) rq.asset;
             }
             isReady = true;
         }

@@ -24,8 +24,7 @@ namespace Lorvatia.Configuration
         {
             // Uses the current culture's ToString, so a fractional value such as 2.5 may show as
             // "2,5".
-            string result = GetSortValue().ToString();
-            return result;
+            return GetSortValue().ToString();
         }
     }
 }

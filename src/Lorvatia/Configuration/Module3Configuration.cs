@@ -22,7 +22,7 @@ namespace Lorvatia.Configuration
 			List<ModuleRoundConfiguration> result = new List<ModuleRoundConfiguration>();
 			foreach (Module3RoundConfiguration item in this.GetRoundConfigurations())
 			{
-				result.Add(item as ModuleRoundConfiguration);
+				result.Add(item);
 			}
 			return result;
 		}

@@ -38,7 +38,7 @@ namespace Lorvatia.Menu
             UpdateDisplay(Vector2.zero);
         }
 
-        protected void UpdateDisplay(Vector2 valueChange)
+        protected void UpdateDisplay(Vector2 normalizedPosition)
         {
             if (scrollButtonMode == ScrollButtonMode.Increase)
             {
@@ -77,17 +77,17 @@ namespace Lorvatia.Menu
             // One press moves by two item widths in normalized terms; with 10 items the step is
             // 1/10*2 = 0.2. A zero item count gives infinity, and the clamp below sends the view
             // to an end.
-            float steps = 1f / shopScrollView.ScrollItemsCount * 2;
+            float step = 1f / shopScrollView.ScrollItemsCount * 2;
 
             float newPos = scrollRect.horizontalNormalizedPosition;
             if (scrollButtonMode == ScrollButtonMode.Increase)
             {
-                newPos += steps;
+                newPos += step;
                 newPos = Mathf.Min(1f, newPos);
             }
             else if (scrollButtonMode == ScrollButtonMode.Decrease)
             {
-                newPos -= steps;
+                newPos -= step;
                 newPos = Mathf.Max(0f, newPos);
             }
             scrollRect.horizontalNormalizedPosition = newPos;

@@ -217,14 +217,14 @@ namespace Lorvatia.Tracking
     /// <summary>
     /// Unmapped ids give INVALID; the caller decides whether to leave that part out.
     /// </summary>
-    protected TrackingEventPart GetPartForModuleId(Lorvatia.Configuration.ModuleConfigId mId)
+    protected TrackingEventPart GetPartForModuleId(Lorvatia.Configuration.ModuleConfigId moduleId)
     {
       var part = TrackingEventPart.INVALID;
-      if (mId == Lorvatia.Configuration.ModuleConfigId.Module1)
+      if (moduleId == Lorvatia.Configuration.ModuleConfigId.Module1)
         part = TrackingEventPart.Module1;
-      else if (mId == Lorvatia.Configuration.ModuleConfigId.Module2)
+      else if (moduleId == Lorvatia.Configuration.ModuleConfigId.Module2)
         part = TrackingEventPart.Module2;
-      else if (mId == Lorvatia.Configuration.ModuleConfigId.Module3)
+      else if (moduleId == Lorvatia.Configuration.ModuleConfigId.Module3)
         part = TrackingEventPart.Module3;
 
       return part;
@@ -326,9 +326,9 @@ namespace Lorvatia.Tracking
       TrackEvent(parts, eventValue);
     }
 
-    public void TrackAreaEnter(Lorvatia.Configuration.ModuleConfigId mId, TrackingEventPart part2 = TrackingEventPart.INVALID, Lorvatia.Configuration.Difficulty difficulty = Lorvatia.Configuration.Difficulty.NotSet, bool captureTimeSpent = false)
+    public void TrackAreaEnter(Lorvatia.Configuration.ModuleConfigId moduleId, TrackingEventPart part2 = TrackingEventPart.INVALID, Lorvatia.Configuration.Difficulty difficulty = Lorvatia.Configuration.Difficulty.NotSet, bool captureTimeSpent = false)
     {
-      TrackAreaEnter(GetPartForModuleId(mId), part2, GetPartForDifficulty(difficulty), captureTimeSpent);
+      TrackAreaEnter(GetPartForModuleId(moduleId), part2, GetPartForDifficulty(difficulty), captureTimeSpent);
     }
 
 
@@ -361,11 +361,11 @@ namespace Lorvatia.Tracking
       TrackEvent(parts);
     }
 
-    public void TrackAreaCancel(Lorvatia.Configuration.ModuleConfigId mId)
+    public void TrackAreaCancel(Lorvatia.Configuration.ModuleConfigId moduleId)
     {
       List<TrackingEventPart> parts = new List<TrackingEventPart>();
 
-      parts.Add(GetPartForModuleId(mId));
+      parts.Add(GetPartForModuleId(moduleId));
       parts.Add(TrackingEventPart.Cancel);
 
       // Resets the captured start time so a later timed exit after a cancel sends nothing.
@@ -375,9 +375,9 @@ namespace Lorvatia.Tracking
     }
 
     //playedSeconds == -1f means: send no value information (caution!)
-    public void TrackAreaExit(Lorvatia.Configuration.ModuleConfigId mId, TrackingEventPart part2 = TrackingEventPart.INVALID, float playedSeconds = -1f)
+    public void TrackAreaExit(Lorvatia.Configuration.ModuleConfigId moduleId, TrackingEventPart part2 = TrackingEventPart.INVALID, float playedSeconds = -1f)
     {
-      TrackAreaExit(GetPartForModuleId(mId), part2, playedSeconds);
+      TrackAreaExit(GetPartForModuleId(moduleId), part2, playedSeconds);
     }
 
     /// <summary>
@@ -413,11 +413,11 @@ namespace Lorvatia.Tracking
         TrackEvent(parts, playedSeconds);
     }
 
-    public void TrackModuleStart(Lorvatia.Configuration.ModuleConfigId mId, Lorvatia.Configuration.Difficulty difficulty)
+    public void TrackModuleStart(Lorvatia.Configuration.ModuleConfigId moduleId, Lorvatia.Configuration.Difficulty difficulty)
     {
       List<TrackingEventPart> parts = new List<TrackingEventPart>();
 
-      parts.Add(GetPartForModuleId(mId));
+      parts.Add(GetPartForModuleId(moduleId));
       parts.Add(GetPartForDifficulty(difficulty));
       parts.Add(TrackingEventPart.Start);
 
@@ -436,11 +436,11 @@ namespace Lorvatia.Tracking
       TrackEvent(parts);
     }
 
-    public void TrackModuleFailAttempt(Lorvatia.Configuration.ModuleConfigId mId, Lorvatia.Configuration.Difficulty difficulty = Lorvatia.Configuration.Difficulty.NotSet)
+    public void TrackModuleFailAttempt(Lorvatia.Configuration.ModuleConfigId moduleId, Lorvatia.Configuration.Difficulty difficulty = Lorvatia.Configuration.Difficulty.NotSet)
     {
       List<TrackingEventPart> parts = new List<TrackingEventPart>();
 
-      parts.Add(GetPartForModuleId(mId));
+      parts.Add(GetPartForModuleId(moduleId));
       if (difficulty != Lorvatia.Configuration.Difficulty.NotSet)
         parts.Add(GetPartForDifficulty(difficulty));
       parts.Add(TrackingEventPart.FailedAttempt);
@@ -448,11 +448,11 @@ namespace Lorvatia.Tracking
       TrackEvent(parts);
     }
 
-    public void TrackModuleThalerGain(Lorvatia.Configuration.ModuleConfigId mId, Lorvatia.Configuration.AchievementThaler thaler, Lorvatia.Configuration.Difficulty difficulty)
+    public void TrackModuleThalerGain(Lorvatia.Configuration.ModuleConfigId moduleId, Lorvatia.Configuration.AchievementThaler thaler, Lorvatia.Configuration.Difficulty difficulty)
     {
       List<TrackingEventPart> parts = new List<TrackingEventPart>();
 
-      parts.Add(GetPartForModuleId(mId));
+      parts.Add(GetPartForModuleId(moduleId));
       parts.Add(GetPartForThaler(thaler));
       parts.Add(GetPartForDifficulty(difficulty));
       parts.Add(TrackingEventPart.Gain);
@@ -471,9 +471,9 @@ namespace Lorvatia.Tracking
       TrackEvent(parts);
     }
 
-    public void TrackPressed(Lorvatia.Configuration.ModuleConfigId mId, TrackingEventPart part2, Lorvatia.Configuration.Difficulty difficulty)
+    public void TrackPressed(Lorvatia.Configuration.ModuleConfigId moduleId, TrackingEventPart part2, Lorvatia.Configuration.Difficulty difficulty)
     {
-      TrackPressed(GetPartForModuleId(mId), part2, GetPartForDifficulty(difficulty));
+      TrackPressed(GetPartForModuleId(moduleId), part2, GetPartForDifficulty(difficulty));
     }
 
     public void TrackPressed(TrackingEventPart part1, Lorvatia.Configuration.TabId tabId)
