@@ -12,7 +12,7 @@ public class SoltadorLearningApps : UnityGameBase.Game
     /// </summary>
     protected override void GameSetupReady()
     {
-        Color fadeOutColor = new Color(0f, 0f, 0f);
+        Color fadeOutColor = Color.black;
         Color[] pixels = sceneTransition.fadeTexture.GetPixels();
         for (int i = 0; i < pixels.Length; i++)
         {

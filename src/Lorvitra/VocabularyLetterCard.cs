@@ -68,20 +68,20 @@ namespace Lorvitra
         /// With instantly false the card is lifted 0.2 units and tweened over 0.25 s. Its origin
         /// only updates when the tween ends, so a drag before then returns it to the old spot.
         /// </summary>
-        public void ApplyTransformAndUpdateOrigin(Transform transform, bool instantly=true)
+        public void ApplyTransformAndUpdateOrigin(Transform target, bool instantly=true)
         {
             if (instantly)
             {
-                this.transform.position = transform.position;
-                this.transform.rotation = transform.rotation;
+                this.transform.position = target.position;
+                this.transform.rotation = target.rotation;
                 UpdateOrigin();
             }
             else
             {
                 this.transform.Translate(new Vector3(0f, 0.2f, 0f));
                 _tweenConfig = _tweenConfig != null ? _tweenConfig.clearProperties() : new GoTweenConfig();
-                _tweenConfig.position(transform.position, false);
-                _tweenConfig.rotation(transform.rotation, false);
+                _tweenConfig.position(target.position, false);
+                _tweenConfig.rotation(target.rotation, false);
                 Go.to(this.transform, 0.25f, _tweenConfig).setOnCompleteHandler(HandleTweenComplete);
             }
         }

@@ -66,8 +66,8 @@ namespace UnityEngine
                 var nearest = new Vector2(Mathf.Clamp(p.x, box.min.x, box.max.x), Mathf.Clamp(p.y, box.min.y, box.max.y));
                 return Vector2.Distance(nearest, p) <= circle.WorldRadius;
             }
-            Bounds x = a.bounds, y = b.bounds;
-            return x.min.x <= y.max.x && x.max.x >= y.min.x && x.min.y <= y.max.y && x.max.y >= y.min.y;
+            Bounds boxA = a.bounds, boxB = b.bounds;
+            return boxA.min.x <= boxB.max.x && boxA.max.x >= boxB.min.x && boxA.min.y <= boxB.max.y && boxA.max.y >= boxB.min.y;
         }
 
         /// <summary>Sends OnTriggerEnter2D, OnTriggerStay2D and OnTriggerExit2D for the pairs where one

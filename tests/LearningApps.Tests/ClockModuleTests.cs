@@ -20,7 +20,7 @@ namespace LearningApps.Tests
             return new object[] { "wait 3", PlayerRun.Load(scene), "wait 2" }.Concat(then).ToArray();
         }
 
-        internal static object[] FromMenu(params object[] then) { return Menu.Cast<object>().Concat(then).ToArray(); }
+        internal static object[] FromMenu(params object[] then) { return Menu.Concat(then).ToArray(); }
 
         /// <summary>A component of the named object, then its members in turn.</summary>
         static object Read(PlayerRun.Game game, string objectName, string type, params string[] members)
@@ -37,7 +37,7 @@ namespace LearningApps.Tests
         static float SortValue(PlayerRun.Game game, string card) { return (float)Read(game, card, "Lorvatia.DragCard", "GetSpecialConfiguration", "GetSortValue"); }
         static float ClockValue(PlayerRun.Game game, string clock) { return (float)Read(game, clock, "Lorvatia.Clock", "GetConfig", "clockValue"); }
         static float CardTime(PlayerRun.Game game) { return (float)Read(game, "TimeCard", "Lorvatia.Module.ClockTimeCard", "GetSpecialConfiguration", "GetTimeValue"); }
-        internal static string Clocks(PlayerRun.Game game, Func<float, bool> right) { return new[] { "Clock1", "Clock2", "Clock3" }.First(c => right(ClockValue(game, c))); }
+        internal static string ClockWhere(PlayerRun.Game game, Func<float, bool> matches) { return new[] { "Clock1", "Clock2", "Clock3" }.First(c => matches(ClockValue(game, c))); }
 
         /// <summary>The cards of a level ordered by their values.</summary>
         static string[] Cards(PlayerRun.Game game, string level, int count, bool ascending = true)
@@ -79,7 +79,7 @@ namespace LearningApps.Tests
         internal static float CardValue(PlayerRun.Game game) { return (float)Read(game, "ClockCard", "Lorvatia.ClockCard", "GetSpecialConfiguration", "GetCardValue"); }
 
         /// <summary>Taps the clock that is right for the card, then waits for the next round.</summary>
-        internal static readonly Action<PlayerRun.Game> RightClock = PlayerRun.Then(game => new[] { "click " + Clocks(game, v => v == CardValue(game)), "wait 4" });
+        internal static readonly Action<PlayerRun.Game> RightClock = PlayerRun.Then(game => new[] { "click " + ClockWhere(game, v => v == CardValue(game)), "wait 4" });
 
         /// <summary>Answers the parents' gate with the answer to the question it shows.</summary>
         static readonly Action<PlayerRun.Game> AnswerGate = PlayerRun.Then(game => new[]
@@ -101,7 +101,7 @@ namespace LearningApps.Tests
 
         static string[] Shown(string[] look, string prefix) { return look.Where(l => l.TrimStart().StartsWith(prefix)).Select(l => l.Trim()).ToArray(); }
 
-        // Job 1: the difficulty
+        // The difficulty
 
         [Theory]
         [InlineData("Easy", 3)]
@@ -177,7 +177,7 @@ namespace LearningApps.Tests
             Assert.Single(lines, "screen show ScreenDifficultySelection");
         }
 
-        // Jobs 2 to 4: the modules
+        // The modules
 
         [Fact]
         public void Module1_ASortedRowIsRight_AWrongRowMarksTheWrongCardsAndScoldsOnceARound_ACardBesideReturnsToTheNearestFreeSlot()
@@ -208,7 +208,7 @@ namespace LearningApps.Tests
         {
             using var run = new PlayerRun(App);
             string[] lines = run.Run(FromMenu("click EasyButton", "wait 3", "look", "click TaskButton", "wait 1", "click TutorialButton", "wait 1",
-                PlayerRun.Then(game => new[] { "click " + Clocks(game, v => v != CardValue(game)), "wait 2" }), RightClock, "look"));
+                PlayerRun.Then(game => new[] { "click " + ClockWhere(game, v => v != CardValue(game)), "wait 2" }), RightClock, "look"));
             string[][] looks = PlayerRun.Looks(lines);
             string card = Shown(looks[0], "ClockCard [").Single();
             string value = card.Substring("ClockCard [Card_".Length).TrimEnd(']');
@@ -243,7 +243,7 @@ namespace LearningApps.Tests
             Assert.NotEqual(Shown(looks[0], "TimeCard [").Single(), Shown(looks[1], "TimeCard [").Single());
         }
 
-        // Job 5: the header, the reminder, the result screen
+        // The header, the reminder, the result screen
 
         [Fact]
         public void Header_TaskRepeatsTheTask_TutorialExplains_SilenceBringsTheReminder_BackLeavesForTheMenu()
@@ -329,7 +329,7 @@ namespace LearningApps.Tests
                 tasks.Add(task);
                 float[] shown = new[] { "Clock1", "Clock2", "Clock3" }.Select(c => ClockValue(game, c)).ToArray();
                 float right = task == "SmallestClock" ? shown.Min() : shown.Max();
-                return new[] { "click " + Clocks(game, v => v != shown.Min() && v != shown.Max()), "wait 2", "drag ClockCard " + At(game, Clocks(game, v => v == right)), "wait 4" };
+                return new[] { "click " + ClockWhere(game, v => v != shown.Min() && v != shown.Max()), "wait 2", "drag ClockCard " + At(game, ClockWhere(game, v => v == right)), "wait 4" };
             });
             string[] lines = run.Run(FromMenu("click HardButton", "wait 3", round, "look", round, "look"));
             string[][] looks = PlayerRun.Looks(lines);
@@ -363,7 +363,7 @@ namespace LearningApps.Tests
             Assert.Contains("ResultScreen", looks[2][1]);
         }
 
-        // Issue 6: the time limit and the pronunciation inside the modules
+        // The time limit and the pronunciation inside the modules
 
         [Fact]
         public void TimeLimit_RunningOutInAModule_WarnsOnce_TheModuleGoesOn_TheLockComesWhenTheGameEnds()

@@ -73,7 +73,7 @@ namespace LearningApps.Tests
             return locator.GetType().GetMethod("Resolve").MakeGenericMethod(game.Type("Assets.Scripts.App2English.Services.IModuleService")).Invoke(locator, null);
         }
 
-        static JObject Save(PlayerRun run) { return JObject.Parse(File.ReadAllText(run.SaveFile("App2SaveGame.json"))); }
+        static JObject Saved(PlayerRun run) { return JObject.Parse(File.ReadAllText(run.SaveFile("App2SaveGame.json"))); }
 
         [Fact]
         public void FindItems_EachTapZoomsTheThingWithItsWordAndClip_AllFoundLoadsChooseImage()
@@ -115,7 +115,7 @@ namespace LearningApps.Tests
                 "analytics Dictionary:Word:Active:" + requested[0], "audio Voice Effect_Feedback_Positiv", "audio Voice General_Feedback_CorrectResult" }, voice.Skip(3).Take(6));
             Assert.Equal(4, lines.Count(l => l == "audio Voice General_Feedback_CorrectResult"));
             Assert.Equal("scene SceneApp2Module3", PlayerRun.Looks(lines)[0][0]);
-            var points = Save(run)["vocabularyKnowledgePoints"].ToDictionary(k => (string)Words[(int)k["id"]]["id"], k => (float)k["knowledgePoints"]);
+            var points = Saved(run)["vocabularyKnowledgePoints"].ToDictionary(k => (string)Words[(int)k["id"]]["id"], k => (float)k["knowledgePoints"]);
             Assert.Equal(requested.OrderBy(w => w), points.Keys.OrderBy(w => w));
             Assert.All(points.Values, p => Assert.Equal(1f, p));
         }
@@ -154,7 +154,7 @@ namespace LearningApps.Tests
             Assert.Contains("audio Voice Topicarea1_IntroDifficulty", first);
             Assert.Contains("audio Voice Module1_FirstTime_Topic_Toys", first);
             Assert.Contains("audio Voice Module2_FirstTime", first);
-            Assert.Equal(new[] { "0 0 1", "0 1 1" }, Save(run)["topicModulePlays"].Select(p => p["topic"] + " " + p["module"] + " " + p["plays"]));
+            Assert.Equal(new[] { "0 0 1", "0 1 1" }, Saved(run)["topicModulePlays"].Select(p => p["topic"] + " " + p["module"] + " " + p["plays"]));
 
             string[] second = run.Run(room.Concat(new object[] { PlayerRun.Load("SceneApp2Module2"), "wait 2" }).ToArray());
             Assert.DoesNotContain("audio Voice Topicarea1_IntroDifficulty", second);

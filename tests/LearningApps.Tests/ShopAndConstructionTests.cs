@@ -45,7 +45,7 @@ namespace LearningApps.Tests
             return look.SkipWhile(l => l != "BuildingElementsContainer").Skip(1).TakeWhile(l => l.StartsWith("  ")).Where(l => !l.StartsWith("    ")).Select(l => l.Trim()).ToArray();
         }
 
-        /// <summary>A test's own tap on a shop item through the purchase code the lite build never reaches (gate G1).</summary>
+        /// <summary>A test's own tap on a shop item through the purchase code the lite build never reaches.</summary>
         static Action<PlayerRun.Game> Choose(string list, int index)
         {
             return game =>

@@ -9,7 +9,7 @@ namespace LearningApps.Tests
     public class ThalerTests
     {
         static readonly Action<PlayerRun.Game> WrongClock =
-            PlayerRun.Then(game => new[] { "click " + ClockModuleTests.Clocks(game, v => v != ClockModuleTests.CardValue(game)), "wait 2" });
+            PlayerRun.Then(game => new[] { "click " + ClockModuleTests.ClockWhere(game, v => v != ClockModuleTests.CardValue(game)), "wait 2" });
 
         static string[] Reward(string[] lines)
         {
