@@ -216,8 +216,8 @@ namespace Lorvatia.Module {
 
 			// Fits the piece to 80% of the card on its tighter axis. Example: card 2x2, sprite 1x4
 			// gives height 0.4 and width 1.6, so 0.4 is used.
-			float scaleFactorHeight = (barSize.y * 0.8f) / elementSize.y;
-			float scaleFactorWidth = (barSize.x * 0.8f) / elementSize.x;
+			float scaleFactorHeight = (barSize.y * scalingFactor) / elementSize.y;
+			float scaleFactorWidth = (barSize.x * scalingFactor) / elementSize.x;
 
 			if(scaleFactorHeight > scaleFactorWidth) {
 				buidlingElementScale.x *= scaleFactorWidth;

@@ -363,7 +363,7 @@ namespace Lorvatia.Module
 		
 		protected InventoryElement InstantiateInventoryElement()
 		{
-			GameObject newInventoryElementPrefab = (GameObject)Instantiate(inventoryElementPrefab);
+			GameObject newInventoryElementPrefab = Instantiate(inventoryElementPrefab);
 			newInventoryElementPrefab.transform.SetParent(container.transform);
 			newInventoryElementPrefab.transform.localScale = Vector3.one;
 

@@ -388,7 +388,7 @@ namespace Lorvatia.Module
 
         private GameObject CreateCardSlot(GameObject parentObj)
         {
-            GameObject cardSlotInstance = (GameObject)GameObject.Instantiate(cardSlotTemplate);
+            GameObject cardSlotInstance = GameObject.Instantiate(cardSlotTemplate);
             cardSlotInstance.transform.SetParent(parentObj.transform);
             // Resets scale after reparenting, because SetParent keeps world scale by default and
             // could distort the slot.

@@ -205,7 +205,7 @@ namespace Lorvatia.Module {
 
 			// Hour 0 is spoken as 24, e.g. 0:30 becomes 24.5, and 7:15 becomes 7.25.
 			float hour = clockManager.ClockHour;
-			float minutes = (float)clockManager.ClockMinutes / 60.0f;
+			float minutes = clockManager.ClockMinutes / 60.0f;
 			if (hour == 0) {
 				hour = 24;
 			}
