@@ -59,8 +59,7 @@ namespace Lorvatia.Module
         {
             // The index is unique only while x is within 0 to gridWidth - 1 and SetGridWith has
             // been called. For example, width 10 and (3, 2) give 23.
-            int index = x + y*gridWidth;
-            return index;
+            return x + y*gridWidth;
         }
 
         /// <summary>

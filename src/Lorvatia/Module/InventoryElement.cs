@@ -194,8 +194,7 @@ namespace Lorvatia.Module {
 		}
 
 		public Vector2 GetSize() {
-			Vector2 spriteSize = GetWidthAndHeightOfSprite(inventoryElementBackgrounds[0]);
-			return spriteSize;
+			return GetWidthAndHeightOfSprite(inventoryElementBackgrounds[0]);
 		}
 		#endregion
 

@@ -268,8 +268,7 @@ namespace Lorvatia.Module
 				position.x += currentXCorrection;    
 				tempElement.gameObject.transform.position = position;
 				
-				GameObject tempPrefab = InventoryManager.GetConstructElementPrefab(tempConstructElement.constructElementId);          
-				tempElement.SetElementPrefab(tempPrefab, tempConstructElement.amount);
+				tempElement.SetElementPrefab(InventoryManager.GetConstructElementPrefab(tempConstructElement.constructElementId), tempConstructElement.amount);
 				
 				// Add throws on a duplicate constructElementId, so the inventory list must hold
 				// each id at most once.
@@ -293,8 +292,7 @@ namespace Lorvatia.Module
 			{
 				if (mappingBEtoUIElements.ContainsKey(iterator.constructElementId) == true)
 				{
-					Vector3 tempPosition = mappingBEtoUIElements[iterator.constructElementId].gameObject.transform.position;
-					tempPositions.Add (tempPosition);
+					tempPositions.Add (mappingBEtoUIElements[iterator.constructElementId].gameObject.transform.position);
 				}
 				
 				if (tempPositions.Count >= 2)
@@ -318,8 +316,7 @@ namespace Lorvatia.Module
 		{
 			float numberOfElements = NumberOfShownElements ();
 			
-			int numberOfElementsInt = Mathf.FloorToInt(numberOfElements);
-			return numberOfElementsInt;
+			return Mathf.FloorToInt(numberOfElements);
 		}
 		
 		protected void UpdateArrowVisibility()

@@ -94,8 +94,7 @@ namespace Lorvatia.Module
 
         protected virtual ModuleState GetNewModuleState()
         {
-            ModuleState state = new ModuleState();
-            return state;
+            return new ModuleState();
         }
 
         /// <summary>
@@ -427,8 +426,7 @@ namespace Lorvatia.Module
         protected virtual bool WasModuleOpenendFirstTime()
         {
             // Any entry for the id counts as opened, whatever its difficulty list holds.
-            bool result = GameManager.modulesAlreadyOpened.ContainsKey(ModuleConfigId);
-            return !result;
+            return !GameManager.modulesAlreadyOpened.ContainsKey(ModuleConfigId);
         }
 
         /// <summary>

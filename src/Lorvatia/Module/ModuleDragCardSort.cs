@@ -129,8 +129,7 @@ namespace Lorvatia.Module
                 // One slot per card at the card's starting position, so a dragged card can return
                 // to a free starting place.
                 cardSlot.transform.position = cardObj.transform.position;
-                CardSlot cardSlotComponent = cardSlot.GetComponent<CardSlot>();
-                easyCardSlots.Add(cardSlotComponent);
+                easyCardSlots.Add(cardSlot.GetComponent<CardSlot>());
             }
 
             //medium:
@@ -144,8 +143,7 @@ namespace Lorvatia.Module
                 //Create Card Slot
                 GameObject cardSlot = CreateCardSlot(mediumDragCardParent);
                 cardSlot.transform.position = cardObj.transform.position;
-                CardSlot cardSlotComponent = cardSlot.GetComponent<CardSlot>();
-                mediumCardSlots.Add(cardSlotComponent);
+                mediumCardSlots.Add(cardSlot.GetComponent<CardSlot>());
             }
 
             //hard:
@@ -159,8 +157,7 @@ namespace Lorvatia.Module
                 //Create Card Slot
                 GameObject cardSlot = CreateCardSlot(hardDragCardParent);
                 cardSlot.transform.position = cardObj.transform.position;
-                CardSlot cardSlotComponent = cardSlot.GetComponent<CardSlot>();
-                hardCardSlots.Add(cardSlotComponent);
+                hardCardSlots.Add(cardSlot.GetComponent<CardSlot>());
             }
 
 

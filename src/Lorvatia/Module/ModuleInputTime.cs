@@ -66,8 +66,7 @@ namespace Lorvatia.Module {
 		protected Module3RoundConfiguration   specialRoundConfiguration          { get { return (Module3RoundConfiguration)RoundConfiguration; } }
 
 		protected override ModuleState GetNewModuleState() {
-			ModuleStateInputTime state = new ModuleStateInputTime();
-			return state;
+			return new ModuleStateInputTime();
 		}
 
 		protected override void SaveModuleState() {
@@ -86,8 +85,6 @@ namespace Lorvatia.Module {
 		/// decides.
 		/// </summary>
 		protected override bool LoadModuleState() {
-			bool stateLoaded = false;
-
 			if (ModuleConfigId != ModuleConfigId.INVALID && GameManager.moduleStates.ContainsKey(ModuleConfigId)) {
 				ModuleStateInputTime state = (ModuleStateInputTime)GameManager.moduleStates[ModuleConfigId];
 				possibleClockTimeCards = state.PossibleClockTimeCards;
@@ -97,7 +94,7 @@ namespace Lorvatia.Module {
 				return base.LoadModuleState();
 			}
 
-			return stateLoaded;
+			return false;
 		}
 
 		protected override void Awake() {

@@ -204,8 +204,7 @@ namespace Lorvatia.Module
             
             // The dragging controller is refreshed after slot visibility changes so only the
             // visible slots accept cards.
-            List<Magnet> magnets = GetMagnets();
-            _draggingController.UpdateMagnets(magnets);
+            _draggingController.UpdateMagnets(GetMagnets());
 
             // On Easy the cards are scattered straight away without animation, and the start
             // button is hidden.
