@@ -375,12 +375,12 @@ namespace Lorvatia.Module
             return this.numberSprites[index];
         }
 
-        protected Vector2 GetWidthAndHeightOfSprite(SpriteRenderer sprite)
+        protected Vector2 GetWidthAndHeightOfSprite(SpriteRenderer spriteRenderer)
         {
             return new Vector2()
             {
-                x = sprite.bounds.extents.x * 2,
-                y = sprite.bounds.extents.y * 2
+                x = spriteRenderer.bounds.extents.x * 2,
+                y = spriteRenderer.bounds.extents.y * 2
             };
         }
     }

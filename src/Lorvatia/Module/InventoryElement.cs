@@ -35,8 +35,8 @@ namespace Lorvatia.Module {
 		private float tweenPositionDuration = 0.25f;
 		private float tweenScaleDuration = 0.25f;
 
-		protected Vector3 bEOriginPosition = Vector3.zero;
-		protected Vector3 bEOriginScale = Vector3.zero;
+		protected Vector3 elementOriginPosition = Vector3.zero;
+		protected Vector3 elementOriginScale = Vector3.zero;
 
 		public Vector3 BaseUIPosition { get; set; }
 
@@ -50,12 +50,12 @@ namespace Lorvatia.Module {
 		}
 
 		public void SetSpriteMaterial(Material material) {
-			foreach (SpriteRenderer backgroundGameObject in inventoryElementBackgrounds) {
-				backgroundGameObject.material = material;
+			foreach (SpriteRenderer backgroundRenderer in inventoryElementBackgrounds) {
+				backgroundRenderer.material = material;
 			}
 
-			foreach (SpriteRenderer backgroundGameObject in textBackgrounds) {
-				backgroundGameObject.material = material;
+			foreach (SpriteRenderer backgroundRenderer in textBackgrounds) {
+				backgroundRenderer.material = material;
 			}	
 		}
 
@@ -81,8 +81,8 @@ namespace Lorvatia.Module {
 			if(constructElement && !constructElement.IsPlacedOnGrid()) {
 				// -0.5 places the draggable piece in front of the background copy at -9.1.
 				UpdateElementPositionAndScale(constructElement, -0.5f);
-				bEOriginPosition = constructElement.GetUIPosition();
-				bEOriginScale = constructElement.GetUIScale();
+				elementOriginPosition = constructElement.GetUIPosition();
+				elementOriginScale = constructElement.GetUIScale();
 			}
 		}
 
@@ -103,7 +103,7 @@ namespace Lorvatia.Module {
 
 			if(doTween) {
 				GoTweenConfig tweenConfig = new GoTweenConfig();
-				tweenConfig.position(bEOriginPosition, false);
+				tweenConfig.position(elementOriginPosition, false);
 				if(destroyAfterwards) {
 					tweenConfig.onComplete(t => {
 						Go.killAllTweensWithTarget(cElement.gameObject.transform);
@@ -123,13 +123,13 @@ namespace Lorvatia.Module {
 				Go.addTween(tween);
 
 				// Update scaling
-				GoTweenConfig tweenConfig2 = new GoTweenConfig();
-				tweenConfig2.scale(bEOriginScale, false);
-				Go.to(cElement.gameObject.transform, tweenScaleDuration, tweenConfig2);
+				GoTweenConfig scaleTweenConfig = new GoTweenConfig();
+				scaleTweenConfig.scale(elementOriginScale, false);
+				Go.to(cElement.gameObject.transform, tweenScaleDuration, scaleTweenConfig);
 			} else {
 				if(!destroyAfterwards) {
-					cElement.SetUIPosition(bEOriginPosition);
-					cElement.SetUIScale(bEOriginScale);
+					cElement.SetUIPosition(elementOriginPosition);
+					cElement.SetUIScale(elementOriginScale);
 				} else if(destroyAfterwards) {
 					GameObject.Destroy(cElement.gameObject);
 				}
@@ -169,8 +169,8 @@ namespace Lorvatia.Module {
 
 			UpdateElementPositionAndScale(constructElement, -0.5f);
 			// Origin position and scale are captured for later TakeConstructElementBack tweens.
-			bEOriginPosition = constructElement.GetUIPosition();
-			bEOriginScale = constructElement.GetUIScale();
+			elementOriginPosition = constructElement.GetUIPosition();
+			elementOriginScale = constructElement.GetUIScale();
 
 			// With zero or less stock the instance is still built to measure the origin, then
 			// removed, so the card shows only its background.
@@ -199,19 +199,19 @@ namespace Lorvatia.Module {
 		#endregion
 
 		#region HELPER METHODS
-		protected void UpdateElementPositionAndScale(ConstructElement tempElement, float zValue) {
-			if(tempElement == null) {
+		protected void UpdateElementPositionAndScale(ConstructElement element, float zValue) {
+			if(element == null) {
 				Debug.LogError("Building element not found. Could not update element position and scale.");
 				return;
 			}
 
 			//Fallback if element is placed on grid
-			tempElement.gameObject.transform.position = Vector3.zero;
+			element.gameObject.transform.position = Vector3.zero;
 
 			Vector2 barSize = GetWidthAndHeightOfSprite(inventoryElementBackgrounds[0]);
-			Vector2 elementSize = GetWidthAndHeightOfSprite(tempElement.GetSpriteRenderer());
+			Vector2 elementSize = GetWidthAndHeightOfSprite(element.GetSpriteRenderer());
 
-			Vector3 buidlingElementScale = tempElement.GetCurrentScale();
+			Vector3 elementScale = element.GetCurrentScale();
 
 			// Fits the piece to 80% of the card on its tighter axis. Example: card 2x2, sprite 1x4
 			// gives height 0.4 and width 1.6, so 0.4 is used.
@@ -219,14 +219,14 @@ namespace Lorvatia.Module {
 			float scaleFactorWidth = (barSize.x * scalingFactor) / elementSize.x;
 
 			if(scaleFactorHeight > scaleFactorWidth) {
-				buidlingElementScale.x *= scaleFactorWidth;
-				buidlingElementScale.y *= scaleFactorWidth;
+				elementScale.x *= scaleFactorWidth;
+				elementScale.y *= scaleFactorWidth;
 			} else {
-				buidlingElementScale.x *= scaleFactorHeight;
-				buidlingElementScale.y *= scaleFactorHeight;
+				elementScale.x *= scaleFactorHeight;
+				elementScale.y *= scaleFactorHeight;
 			}
 
-			SpriteRenderer constructSprite = tempElement.GetSpriteRenderer();
+			SpriteRenderer constructSprite = element.GetSpriteRenderer();
 
 			if(constructSprite != null) {
 				float customScale = Lorvatia.InventoryCustomSpriteScale.GetScalingForSprite(constructSprite.sprite);
@@ -235,28 +235,28 @@ namespace Lorvatia.Module {
 					customScale /= 1.12f;
 				}
 
-				buidlingElementScale *= customScale;
+				elementScale *= customScale;
 			}
 
-			tempElement.SetUIScale(buidlingElementScale);
+			element.SetUIScale(elementScale);
 
 			// Measured again after scaling, because the centering below needs the new size.
-			elementSize = GetWidthAndHeightOfSprite(tempElement.GetSpriteRenderer());
+			elementSize = GetWidthAndHeightOfSprite(element.GetSpriteRenderer());
 
 			Vector3 newPosition = this.gameObject.transform.position;
 			// Moves the piece so its sprite bounds are centered on the card, whatever the pivot.
-			newPosition.x -= (elementSize.x / 2.0f) - (tempElement.GetSpriteRenderer().bounds.min.x * -1);
-			newPosition.y -= (elementSize.y / 2.0f) - (tempElement.GetSpriteRenderer().bounds.min.y * -1);
+			newPosition.x -= (elementSize.x / 2.0f) - (element.GetSpriteRenderer().bounds.min.x * -1);
+			newPosition.y -= (elementSize.y / 2.0f) - (element.GetSpriteRenderer().bounds.min.y * -1);
 			newPosition.z = zValue;
 			
-			tempElement.SetUIPosition(newPosition);
+			element.SetUIPosition(newPosition);
 		}
 
-		protected Vector2 GetWidthAndHeightOfSprite(SpriteRenderer sprite) {
+		protected Vector2 GetWidthAndHeightOfSprite(SpriteRenderer spriteRenderer) {
 			// Sizes come from world bounds, so scale and rotation are already included.
 			return new Vector2() {
-				x = sprite.bounds.extents.x * 2.0f,
-				y = sprite.bounds.extents.y * 2.0f
+				x = spriteRenderer.bounds.extents.x * 2.0f,
+				y = spriteRenderer.bounds.extents.y * 2.0f
 			};
 		}
 		#endregion

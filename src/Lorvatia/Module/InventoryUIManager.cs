@@ -64,7 +64,7 @@ namespace Lorvatia.Module
 		/// </summary>
 		public static Bounds StaticMaskBounds { get; set; }
 
-		protected Dictionary<int, InventoryElement> mappingBEtoUIElements = new Dictionary<int, InventoryElement> ();
+		protected Dictionary<int, InventoryElement> inventoryElementsById = new Dictionary<int, InventoryElement> ();
 
 		[SerializeField]
 		protected GameObject minusButton;
@@ -106,9 +106,9 @@ namespace Lorvatia.Module
 
             // A throwaway element is created only to measure the element size that the layout
             // maths needs. It is destroyed at once.
-            InventoryElement tempBaseElement = InstantiateInventoryElement();
-            sizeOfInventoryElements = tempBaseElement.GetSize();
-            Destroy(tempBaseElement.gameObject);
+            InventoryElement measuringElement = InstantiateInventoryElement();
+            sizeOfInventoryElements = measuringElement.GetSize();
+            Destroy(measuringElement.gameObject);
 
 			// Renderer bounds are read with the renderer enabled, then it is hidden again so the
 			// mask area itself is never drawn.
@@ -182,7 +182,7 @@ namespace Lorvatia.Module
 			ConstructionModuleScreenController.OnClearConstruction -= Initialize;
 		}
 
-		protected void OnConstructElementPositionChanged(ConstructElement bElement)
+		protected void OnConstructElementPositionChanged(ConstructElement element)
 		{
 			Initialize();
 		}
@@ -197,8 +197,8 @@ namespace Lorvatia.Module
 			} 
 			// Elements with no inventory slot have nowhere to return to, so they are removed from
 			// the grid and destroyed.
-			if (mappingBEtoUIElements.ContainsKey (cElement.GetId ())) {
-				mappingBEtoUIElements [cElement.GetId ()].TakeConstructElementBack (cElement, doTween);
+			if (inventoryElementsById.ContainsKey (cElement.GetId ())) {
+				inventoryElementsById [cElement.GetId ()].TakeConstructElementBack (cElement, doTween);
 				cElement.RemovedFromGrid (true);
 			} else {
 				//this should not happen but we make sure to delete the construct element.
@@ -216,7 +216,7 @@ namespace Lorvatia.Module
 			GameManager.DestroyAllChildren (container);
 			GameManager.DestroyAllChildren (inventoryElementsContainer);
 			inventoryForUI.Clear ();
-			mappingBEtoUIElements.Clear ();
+			inventoryElementsById.Clear ();
 
 			SaveGameBase data = _saveGameService.Get<SaveGameBase>();
 
@@ -247,15 +247,15 @@ namespace Lorvatia.Module
 			
 			numberOfHiddenElements = 0;
 			for (int i = 0; i < inventoryForUI.Count; i++) {
-				ConstructElementAmount tempConstructElement = inventoryForUI[i];
+				ConstructElementAmount elementAmount = inventoryForUI[i];
 				if (hideElementsWithZeroAmount) {
-					if (tempConstructElement.amount <= 0) {
+					if (elementAmount.amount <= 0) {
 						numberOfHiddenElements++;
 						continue;
 					}
 				}			
 				
-				InventoryElement tempElement = InstantiateInventoryElement();
+				InventoryElement inventoryElement = InstantiateInventoryElement();
 				
 				Vector3 position = Vector3.zero;
 				// Steps use size.x, as the scroll bounds do.
@@ -263,16 +263,16 @@ namespace Lorvatia.Module
 				position.y = yOffset;
 				position.z = zValue;
 				
-				tempElement.BaseUIPosition = position;
+				inventoryElement.BaseUIPosition = position;
 				
 				position.x += currentXCorrection;    
-				tempElement.gameObject.transform.position = position;
+				inventoryElement.gameObject.transform.position = position;
 				
-				tempElement.SetElementPrefab(InventoryManager.GetConstructElementPrefab(tempConstructElement.constructElementId), tempConstructElement.amount);
+				inventoryElement.SetElementPrefab(InventoryManager.GetConstructElementPrefab(elementAmount.constructElementId), elementAmount.amount);
 				
 				// Add throws on a duplicate constructElementId, so the inventory list must hold
 				// each id at most once.
-				mappingBEtoUIElements.Add(tempConstructElement.constructElementId, tempElement);
+				inventoryElementsById.Add(elementAmount.constructElementId, inventoryElement);
 			}
 
 			UpdateArrowVisibility ();
@@ -288,11 +288,11 @@ namespace Lorvatia.Module
 			float numberOfElements = 0.0f;
 			
 			List<Vector3> tempPositions = new List<Vector3>();
-			foreach (ConstructElementAmount iterator in inventoryForUI)
+			foreach (ConstructElementAmount elementAmount in inventoryForUI)
 			{
-				if (mappingBEtoUIElements.ContainsKey(iterator.constructElementId) == true)
+				if (inventoryElementsById.ContainsKey(elementAmount.constructElementId) == true)
 				{
-					tempPositions.Add (mappingBEtoUIElements[iterator.constructElementId].gameObject.transform.position);
+					tempPositions.Add (inventoryElementsById[elementAmount.constructElementId].gameObject.transform.position);
 				}
 				
 				if (tempPositions.Count >= 2)
@@ -326,7 +326,7 @@ namespace Lorvatia.Module
 			// A result of 0 means spacing is unknown or nothing fits, and both arrows stay hidden.
 			if (numberOfElements > 0)
 			{
-				if (mappingBEtoUIElements.Count > numberOfElements)
+				if (inventoryElementsById.Count > numberOfElements)
 				{
 					shouldBeInvisible = false;
 				}
@@ -360,15 +360,15 @@ namespace Lorvatia.Module
 		
 		protected InventoryElement InstantiateInventoryElement()
 		{
-			GameObject newInventoryElementPrefab = Instantiate(inventoryElementPrefab);
-			newInventoryElementPrefab.transform.SetParent(container.transform);
-			newInventoryElementPrefab.transform.localScale = Vector3.one;
+			GameObject newInventoryElementObject = Instantiate(inventoryElementPrefab);
+			newInventoryElementObject.transform.SetParent(container.transform);
+			newInventoryElementObject.transform.localScale = Vector3.one;
 
-			InventoryElement tempBaseElement = newInventoryElementPrefab.GetComponent<InventoryElement>();
-			tempBaseElement.SetSpriteMaterial(material);
+			InventoryElement inventoryElement = newInventoryElementObject.GetComponent<InventoryElement>();
+			inventoryElement.SetSpriteMaterial(material);
 
-			tempBaseElement.SetElementContainer(inventoryElementsContainer);
-			return tempBaseElement;
+			inventoryElement.SetElementContainer(inventoryElementsContainer);
+			return inventoryElement;
 		}
 
 		protected void ChangePosition()
@@ -377,7 +377,7 @@ namespace Lorvatia.Module
 			currentXCorrection = Mathf.Min (currentXCorrection, maxX);
 			currentXCorrection = Mathf.Max (currentXCorrection, minX);
 
-			foreach (KeyValuePair<int, InventoryElement> iterator in mappingBEtoUIElements)
+			foreach (KeyValuePair<int, InventoryElement> iterator in inventoryElementsById)
 			{
 				iterator.Value.HideConstructElement();
 				iterator.Value.CorrectXPosition (currentXCorrection);
@@ -413,17 +413,17 @@ namespace Lorvatia.Module
 			iDragElement = null;
 
 			for (int i = 0; i < inventoryForUI.Count; i++ ) {
-				ConstructElementAmount tempConstructElement = inventoryForUI[i];
+				ConstructElementAmount elementAmount = inventoryForUI[i];
 
-				if (mappingBEtoUIElements.ContainsKey(tempConstructElement.constructElementId) == true) {
-					InventoryElement tempBaseElement = mappingBEtoUIElements[tempConstructElement.constructElementId];
+				if (inventoryElementsById.ContainsKey(elementAmount.constructElementId) == true) {
+					InventoryElement inventoryElement = inventoryElementsById[elementAmount.constructElementId];
 
 					// These locals shadow the scroll bounds fields and only test whether the touch
 					// falls inside an element's horizontal extent.
-					float minX = tempBaseElement.gameObject.transform.position.x - (sizeOfInventoryElements.x / 2.0f);
-					float maxX = tempBaseElement.gameObject.transform.position.x + (sizeOfInventoryElements.x / 2.0f);
+					float minX = inventoryElement.gameObject.transform.position.x - (sizeOfInventoryElements.x / 2.0f);
+					float maxX = inventoryElement.gameObject.transform.position.x + (sizeOfInventoryElements.x / 2.0f);
 					if (startDragPosition.x >= minX && startDragPosition.x <= maxX) {
-						iDragElement = tempBaseElement.gameObject.GetComponent<InventoryElementDragAndDrop>();
+						iDragElement = inventoryElement.gameObject.GetComponent<InventoryElementDragAndDrop>();
 						break;
 					}
 				} 
@@ -432,7 +432,7 @@ namespace Lorvatia.Module
 			int numberOfElements = NumberOfShownElementsAsInt();
 			// When everything fits there is nothing to scroll, so a touch on an element starts a
 			// drag straight away and a touch elsewhere is ignored.
-			if ((numberOfElements == 0 || mappingBEtoUIElements.Count <= numberOfElements)) {
+			if ((numberOfElements == 0 || inventoryElementsById.Count <= numberOfElements)) {
 				if (iDragElement == null) {
 						inventoryMode = InventoryMode.INVALID;
 				} else {
@@ -461,8 +461,8 @@ namespace Lorvatia.Module
 					Vector3 direction = startDragPosition - currentDragPosition;
 					Vector3 targetDir = new Vector3(0.0f, -1.0f, 0.0f);
 					float angle = Vector3.Angle(targetDir, direction);
-					float tempAngle = 45.0f;
-					if (angle < tempAngle || angle > (180.0f - tempAngle)) {
+					float verticalDragAngle = 45.0f;
+					if (angle < verticalDragAngle || angle > (180.0f - verticalDragAngle)) {
 						inventoryMode = InventoryMode.Drag;
 						// iDragElement can be null here if the touch missed every element, and
 						// then this call throws.
@@ -490,7 +490,7 @@ namespace Lorvatia.Module
 				{
 					currentXCorrection = minX;
 				}
-				foreach (KeyValuePair<int, InventoryElement> iterator in mappingBEtoUIElements)
+				foreach (KeyValuePair<int, InventoryElement> iterator in inventoryElementsById)
 				{
 					// While scrolling only the UI elements move; the pieces stay hidden until
 					// OnEndDrag repositions and shows them.
@@ -504,7 +504,7 @@ namespace Lorvatia.Module
         public void OnEndDrag(PointerEventData eventData)
         {
 			if (inventoryMode == InventoryMode.Drag) {
-				bool debugSelectTutorial = false;
+				bool playFeedbackSound = false;
 				// Sets the counter to 1 on the first drop, so the flag becomes true on drops 4, 8
 				// and so on after it.
 				if (piecesDropped == 0) 
@@ -513,13 +513,13 @@ namespace Lorvatia.Module
 				}
 				if (piecesDropped % 4 == 0) 
 				{
-					debugSelectTutorial = true;
+					playFeedbackSound = true;
 				}
 				piecesDropped ++;
-				iDragElement.OnEndDrag(eventData, debugSelectTutorial);
+				iDragElement.OnEndDrag(eventData, playFeedbackSound);
 			} else if (inventoryMode == InventoryMode.Scroll) {
 				// do position changes on the elements
-				foreach (KeyValuePair<int, InventoryElement> iterator in mappingBEtoUIElements) {
+				foreach (KeyValuePair<int, InventoryElement> iterator in inventoryElementsById) {
 					iterator.Value.UpdatePositionOfConstructElement ();
 					iterator.Value.ShowConstructElement ();
 				}
