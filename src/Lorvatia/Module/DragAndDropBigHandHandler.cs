@@ -95,13 +95,13 @@ namespace Lorvatia.Module
             }
 
             // Get clock pointer reference
-            Vector3 vec = this.draggedObject.transform.position;
+            Vector3 handPosition = this.draggedObject.transform.position;
 
             // Get mouse/touch position
             Vector3 mousePos = Camera.main.ScreenToWorldPoint(eventData.position);
 
             // Get angle between pointer and finger in degrees
-            this.lastAngle = Mathf.Atan2(mousePos.y - vec.y, mousePos.x - vec.x) * Mathf.Rad2Deg;
+            this.lastAngle = Mathf.Atan2(mousePos.y - handPosition.y, mousePos.x - handPosition.x) * Mathf.Rad2Deg;
 
             if (OnDragStarted != null)
             {
@@ -116,9 +116,9 @@ namespace Lorvatia.Module
                 return;
             }
 
-            Vector3 vec = this.draggedObject.transform.position;
+            Vector3 handPosition = this.draggedObject.transform.position;
             Vector3 mousePos = Camera.main.ScreenToWorldPoint(eventData.position);
-            float angle = Mathf.Atan2(mousePos.y - vec.y, mousePos.x - vec.x) * Mathf.Rad2Deg;
+            float angle = Mathf.Atan2(mousePos.y - handPosition.y, mousePos.x - handPosition.x) * Mathf.Rad2Deg;
 
             // Moves under one degree are ignored to reduce jitter and repeated events.
             if (this.lastAngle + this.epsilonAngle > angle &&

@@ -174,13 +174,13 @@ namespace Lorvatia.Module
             }
 
             // Get clock pointer reference
-            Vector3 vec = this.draggedObject.transform.position;
+            Vector3 handPosition = this.draggedObject.transform.position;
 
             // Get mouse/touch position
             Vector3 mousePos = Camera.main.ScreenToWorldPoint(eventData.position);
 
             // Get angle between pointer and finger in degrees
-            this.lastAngle = Mathf.Atan2(mousePos.y - vec.y, mousePos.x - vec.x) * Mathf.Rad2Deg;
+            this.lastAngle = Mathf.Atan2(mousePos.y - handPosition.y, mousePos.x - handPosition.x) * Mathf.Rad2Deg;
 
             if (OnDragStarted != null)
             {
@@ -191,13 +191,13 @@ namespace Lorvatia.Module
         public void OnDrag(PointerEventData eventData)
         {
             // Get clock pointer reference
-            Vector3 vec = this.draggedObject.transform.position;
+            Vector3 handPosition = this.draggedObject.transform.position;
 
             // Get mouse/touch position
             Vector3 mousePos = Camera.main.ScreenToWorldPoint(eventData.position);
 
             // Get angle between pointer and finger in degrees
-            float angle = Mathf.Atan2(mousePos.y - vec.y, mousePos.x - vec.x) * Mathf.Rad2Deg;
+            float angle = Mathf.Atan2(mousePos.y - handPosition.y, mousePos.x - handPosition.x) * Mathf.Rad2Deg;
             if (this.lastAngle + this.epsilonAngle > angle &&
                 this.lastAngle - this.epsilonAngle < angle)
             {
@@ -257,21 +257,21 @@ namespace Lorvatia.Module
         {
             // Snaps the fraction to 0, 0.5 or 1 degree, so minutes fall on whole numbers at half a
             // degree each.
-            float hourFloat = Mathf.Floor(calculatedAngle);
-            float mapValue = calculatedAngle - hourFloat;
-            if (mapValue < 0.25f)
+            float wholeDegrees = Mathf.Floor(calculatedAngle);
+            float degreeFraction = calculatedAngle - wholeDegrees;
+            if (degreeFraction < 0.25f)
             {
-                mapValue = 0;
+                degreeFraction = 0;
             }
-            else if (mapValue >= 0.75f)
+            else if (degreeFraction >= 0.75f)
             {
-                mapValue = 1;
+                degreeFraction = 1;
             }
             else
             {
-                mapValue = 0.5f;
+                degreeFraction = 0.5f;
             }
-            calculatedAngle = hourFloat + mapValue;
+            calculatedAngle = wholeDegrees + degreeFraction;
 
             // Example: 255 degrees gives 105, so hour 3 and 15 / 0.5 = 30 minutes. An angle of 0
             // gives hour 12 and minute 0.
@@ -313,7 +313,7 @@ namespace Lorvatia.Module
             }
             this.lastHour = hour;
 
-            int analogHour = hour;
+            int hour24 = hour;
 
             if (this.clockMode == ClockMode.Digital)
             {
@@ -321,13 +321,13 @@ namespace Lorvatia.Module
                 // to 11 gain 12.
                 if (this.isAM == false && hour != 12 || this.isAM == true && hour == 12)
                 {
-                    analogHour += 12;
+                    hour24 += 12;
                 }
             }
 
             if (OnChangedAnalogue24 != null)
             {
-                OnChangedAnalogue24(analogHour);
+                OnChangedAnalogue24(hour24);
             }
         }
 

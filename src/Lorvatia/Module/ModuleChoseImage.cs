@@ -53,17 +53,17 @@ namespace Lorvatia.Module
 
         protected override void OnSelectDifficulty(Difficulty newDifficulty)
         {
-            GameObject difficultyCard = newDifficulty == Lorvatia.Configuration.Difficulty.Easy
+            GameObject cardsContainer = newDifficulty == Lorvatia.Configuration.Difficulty.Easy
                 ? _easyCardsContainer
                 : newDifficulty == Lorvatia.Configuration.Difficulty.Medium ? _mediumCardsContainer : _hardCardsContainer;
 
             // Only the container for the chosen difficulty stays visible; its cards become this
             // round's cards.
-            _easyCardsContainer.SetActive(difficultyCard == _easyCardsContainer);
-            _mediumCardsContainer.SetActive(difficultyCard == _mediumCardsContainer);
-            _hardCardsContainer.SetActive(difficultyCard == _hardCardsContainer);
+            _easyCardsContainer.SetActive(cardsContainer == _easyCardsContainer);
+            _mediumCardsContainer.SetActive(cardsContainer == _mediumCardsContainer);
+            _hardCardsContainer.SetActive(cardsContainer == _hardCardsContainer);
 
-            _cards = difficultyCard.GetComponentsInChildren<VocabularyCard>();
+            _cards = cardsContainer.GetComponentsInChildren<VocabularyCard>();
 
             // Found words are counted per difficulty choice, so picking a new difficulty starts
             // the count again.
@@ -78,7 +78,7 @@ namespace Lorvatia.Module
 
             // The card count comes from the vocabulary list, so the container needs at least that
             // many cards or indexing fails.
-            int cards = GetVocabularies().Count;
+            int cardCount = GetVocabularies().Count;
             bool orderWasChanged;
 
             // From round 2 on, shuffling repeats until some card would get a different word than
@@ -92,7 +92,7 @@ namespace Lorvatia.Module
                 {
                     orderWasChanged = false;
 
-                    for (int i = 0; i < cards; i++)
+                    for (int i = 0; i < cardCount; i++)
                     {
                         if (_cards[i].Id != _vocabularies[i].Id)
                         {
@@ -109,7 +109,7 @@ namespace Lorvatia.Module
 
             // split into to loops for an easier debugging process
             bool allItemsAreAlreadyFound = true;
-            for (int i = 0; i < cards; i++)
+            for (int i = 0; i < cardCount; i++)
             {
                 _cards[i].SetVocabulary(_vocabularies[i]);
 

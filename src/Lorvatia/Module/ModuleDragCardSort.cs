@@ -327,7 +327,7 @@ namespace Lorvatia.Module
             }
 
             // Binomial n choose k, used only to check the enumeration. Example: 5040/24 = 210.
-            int rawResult = numerator / denominator;
+            int expectedTaskCount = numerator / denominator;
 
             List<List<int>> result = new List<List<int>>();
 
@@ -343,7 +343,7 @@ namespace Lorvatia.Module
             CalculateAllPossibleTasksHelperFunction(0, possibleGameCards.Count, 1, GetDragCardsMapping().Count, currentResult, result);
 
             //Error handling
-            if (rawResult != result.Count)
+            if (expectedTaskCount != result.Count)
             {
                 Debug.LogError("Number of possible tasks does not match the found combinations!");
             }
@@ -609,8 +609,8 @@ namespace Lorvatia.Module
             resultList.Clear();
             // Evaluation stops while any magnet is empty, so an incomplete row never counts as a
             // mistake.
-            bool result = GetCardValuesForAllMagnets(resultList);
-            if (!result)
+            bool allMagnetsFilled = GetCardValuesForAllMagnets(resultList);
+            if (!allMagnetsFilled)
             {
                 return;
             }

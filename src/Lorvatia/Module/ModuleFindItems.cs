@@ -241,8 +241,8 @@ namespace Lorvatia.Module
 
             // Only active items count: the scene is solved once every shown item is Found, and any
             // unfound one ends the check early.
-            int items = Items.Count;
-            for (int i = 0; i < items; i++)
+            int itemCount = Items.Count;
+            for (int i = 0; i < itemCount; i++)
             {
                 if (!ItemsObjects[i].activeSelf)
                 {

@@ -56,9 +56,9 @@ namespace Lorvatia.Module
 
 			// Each clock object must carry a Clock component and appear only once; Dictionary.Add
 			// throws on a duplicate.
-			foreach (var cl in clockObjects) {
-				Clock clockComp = cl.GetComponent<Clock> ();
-				clockComponentsMap.Add (cl, clockComp);
+			foreach (var clockObject in clockObjects) {
+				Clock clockComp = clockObject.GetComponent<Clock> ();
+				clockComponentsMap.Add (clockObject, clockComp);
 			}
 			// Static events; OnDestroy removes these handlers so a destroyed module is not called.
 			ClockClickHandler.OnClockClicked += OnClockClicked;

@@ -289,9 +289,9 @@ namespace Lorvatia.Module
             // Only Medium uses the cloze. Positions that are not '_' stay in place and are frozen,
             // so their letters act as given hints.
             string cloze = Difficulty != Difficulty.Medium ? null : _currentVocabulary.Cloze;
-            int shortestLength = _currentVocabulary.Name.Length;
+            int count = _currentVocabulary.Name.Length;
 
-            for (int i = 0; i < shortestLength; i++)
+            for (int i = 0; i < count; i++)
             {
                 // This assumes the cloze is at least as long as the name; a shorter cloze throws
                 // here.
@@ -308,8 +308,8 @@ namespace Lorvatia.Module
             }
             
             var magnets = GetMagnets(); 
-            shortestLength = magnets.Count;
-            for (var i = 0; i < shortestLength; i++)
+            count = magnets.Count;
+            for (var i = 0; i < count; i++)
             {
                 if (!magnets[i].GetMagnetizedObject())
                     continue;
@@ -341,7 +341,7 @@ namespace Lorvatia.Module
             // magnet with the i-th non-space letter.
             actualWord = actualWord.Replace(" ", string.Empty);
             int anagramLength = GetMagnets().Count;
-            var allWordsCorrect = true;
+            var allLettersCorrect = true;
 
             for (int i = 0; i < anagramLength; i++)
             {
@@ -364,7 +364,7 @@ namespace Lorvatia.Module
                 if (magnetizedCard.Text != actualWord[i].ToString())
                 {
                     magnetizedCard.ShowFailHighlight(true);
-                    allWordsCorrect = false;
+                    allLettersCorrect = false;
                 }
                 else
                 {
@@ -374,7 +374,7 @@ namespace Lorvatia.Module
 
             // On success progress is recorded, input is frozen, and then the word clip, a positive
             // effect and the feedback voice play in a chain before the next round starts.
-            if (allWordsCorrect)
+            if (allLettersCorrect)
             {
                 _audioService.Get<IApp2AudioController>()
                     .PlayAudioClip(_currentVocabulary.AudioClip, 1f, AudioCategory.Voice, 
